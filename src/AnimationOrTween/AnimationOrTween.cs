@@ -1,0 +1,28 @@
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// Reverse and Forward are -1 and 1, so the sign gives the play direction.
+	/// </summary>
+	public enum Direction
+	{
+		Reverse = -1,
+		Toggle = 0,
+		Forward = 1,
+	}
+
+	/// <summary>
+	/// Mirrors Direction: -1 and 1 tie disabling to the matching play direction.
+	/// </summary>
+	public enum DisableCondition
+	{
+		DisableAfterReverse = -1,
+		DoNotDisable = 0,
+		DisableAfterForward = 1,
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing = 0,
+		EnableThenPlay = 1,
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class FlightAxisTarget : MonoBehaviour {
+	public FlightAxis flightAxis;
+	public float desiredAngle = 0;
+	private Transform myTransform;
+	private Rigidbody myRigidBody;
+	public float smoothTime = 2f;
+
+	// Use this for initialization
+	void Start () {
+		myRigidBody = gameObject.rigidbody;
+		myTransform = gameObject.transform;
+	}
+
+	void FixedUpdate () {
+		float currentAngle;
+		Vector3 axis;
+		float relativeAngularVelocityInDegrees;
+		// Angular velocity is in radians per second despite the variable name.
+		Vector3 localAngularVelocity = myTransform.InverseTransformDirection(myRigidBody.angularVelocity);
+		if (flightAxis == FlightAxis.Roll) {
+			currentAngle = myTransform.localEulerAngles.z;
+			axis = Vector3.forward;
+			relativeAngularVelocityInDegrees = localAngularVelocity.z;
+		} else if (flightAxis == FlightAxis.Pitch) {
+			currentAngle = myTransform.localEulerAngles.x;
+			axis = Vector3.right;
+			relativeAngularVelocityInDegrees = localAngularVelocity.x;
+		} else {
+			// Other axes are left alone.
+			return;
+		}
+		float stupidReferenceVariable = relativeAngularVelocityInDegrees;
+		// Only the updated velocity is used; the returned angle is discarded.
+		float targetAngle = Mathf.SmoothDampAngle (currentAngle, desiredAngle, ref stupidReferenceVariable, smoothTime);
+		// The velocity change is applied at once about the local axis.
+		myRigidBody.AddRelativeTorque(axis * Mathf.DeltaAngle(relativeAngularVelocityInDegrees, stupidReferenceVariable), 
+		                          ForceMode.VelocityChange);
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+[AddComponentMenu("Agni - Physics/Frozen until Impact")]
+public class FreezeUntilForceApplied : MonoBehaviour {
+	public Rigidbody rigidBody;
+	public bool useOnlyOneAxisOfForce = true;
+	public Vector3 axisOfForce = Vector3.down;
+	public float requiredForceMagnitude = 24.0f;
+
+	public virtual void Start() {
+		// rigidBody must be assigned; there is no lookup on this object.
+		rigidBody.isKinematic = true;
+	}
+
+	void OnCollisionEnter(Collision c) {
+		DealWithCollision(c);
+	}
+
+	void OnCollisionStay(Collision c) {
+		DealWithCollision(c);
+	}
+
+	public virtual void DealWithCollision(Collision c) {
+		Vector3 interestingVelocityMagnitude = Vector3.zero;
+
+		if (useOnlyOneAxisOfForce) {
+			// Relative collision speed, not force, is compared to the threshold.
+			interestingVelocityMagnitude = Vector3.Project(c.relativeVelocity, axisOfForce);
+		} else {
+			interestingVelocityMagnitude = c.relativeVelocity;	
+		}
+		if (interestingVelocityMagnitude.magnitude > requiredForceMagnitude) {
+			Unfreeze();
+		}
+	}
+
+	public virtual void Unfreeze() {
+		rigidBody.isKinematic = false;
+		// Disabling is how FrozenGroup sees that a member has woken.
+		this.enabled = false;
+	}
+}

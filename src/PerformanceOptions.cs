@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class PerformanceOptions : MonoBehaviour {
+	public int targetFPS = 60;
+	public bool preventDimming = true;
+
+	// Use this for initialization
+	void Start () {
+		Application.targetFrameRate = targetFPS;
+		// Set whatever preventDimming holds.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public static class TextureDrawing {
+
+	public static void Clear(Texture2D theTexture) {
+		int textureWidth = theTexture.width;
+		int textureHeight = theTexture.height;
+		int x = 0;
+		int y = 0;
+		Clear(theTexture, x, y, textureWidth, textureHeight);
+	}
+
+	/// <summary>
+	/// SetPixels changes only the CPU copy; the caller must call Apply to upload it. The rectangle
+	/// must lie inside the texture.
+	/// </summary>
+	public static void Clear(Texture2D theTexture, int x, int y, int w, int h) {
+		int arraySize = w*h;
+		Color[] clear = new Color[arraySize];
+		for (int i=0; i<arraySize; i++) {
+			clear[i] = new Color(0.0f,0.0f,0.0f,0.0f);
+		}
+		theTexture.SetPixels(x, y, w, h, clear);
+	}
+}
