@@ -51,7 +51,7 @@ public class PlanerBlackHole : MonoBehaviour {
 			}
 			applicationForce = modifiedDisplacement - currentVelocity;
 			bodySuckedIntoHole.AddForce(applicationForce, ForceMode.VelocityChange);
-		} else if (blackHoleType == BlackHoleType.ConstantForce) {
+		} else if (blackHoleType == BlackHoleType.Constant) {
 			applicationForce = applicationForce.normalized * strength;
 			// The cosine of the angle towards the target, not a speed, so it lies in -1..1.
 			float speedTowardsTargetPosition = 

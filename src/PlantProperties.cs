@@ -3,7 +3,6 @@ using System;
 using System.Xml.Serialization;
 using System.IO;
 
-public enum OffshootAngleType { RandomChoice, OppositeCurve }
 
 public class PlantProperties
 {
