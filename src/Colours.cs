@@ -46,7 +46,7 @@ public static class Colours {
 			sv = (v - m) / v;
 			// Splits the hue into six 60-degree sextants. For example h=0.25 becomes 1.5, which is
 			// sextant 1 with fract 0.5.
-			h *= 6.0;
+			h = (h - Math.Floor(h)) * 6.0;
 			sextant = (int)h;
 			fract = h-sextant;
 			vsf = v * sv * fract;

@@ -7,8 +7,7 @@ public class PerformanceOptions : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Application.targetFrameRate = targetFPS;
-		// Set whatever preventDimming holds.
-		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = preventDimming ? SleepTimeout.NeverSleep : SleepTimeout.SystemSetting;
 	}
 	
 	// Update is called once per frame
