@@ -7,12 +7,12 @@ public class AudioSourceAutoRecycle : TimedAutoRecycle {
     public AudioSource audioSource;
     public float safetyTime = 0.1f;
 
-    public override void Start() {
+    public override void OnStartUp(RecycleableItem ri, int seed) {
         if (audioSource) {
-            // Set in Start, so only the first startup uses this length.
+            // Set before the base start-up reads it, so every start-up uses this length.
             lifeTime = audioSource.clip.length + safetyTime;
         }
 
-        base.Start();
+        base.OnStartUp(ri, seed);
     }
 }

@@ -16,8 +16,8 @@ public class RecyclingCentre : MonoBehaviour {
     private List<RecycleableItem> _active = new List<RecycleableItem>();
 
     /// <summary>
-    /// Static, so names must be unique across all loaded scenes. Entries are never removed here, so
-    /// a destroyed centre stays registered.
+    /// Static, so names must be unique across all loaded scenes. A centre leaves it when destroyed,
+    /// so a centre of its name in a later scene can register.
     /// </summary>
     private static Dictionary<string, RecyclingCentre> staticRecyclingCentres = new Dictionary<string, RecyclingCentre>();
 
@@ -119,6 +119,13 @@ public class RecyclingCentre : MonoBehaviour {
 
         staticRecyclingCentres.Add(name, this);
         AllocateUnits(initialBuildOrder);
+    }
+
+    void OnDestroy() {
+        RecyclingCentre registered;
+        if (staticRecyclingCentres.TryGetValue(name, out registered) && registered == this) {
+            staticRecyclingCentres.Remove(name);
+        }
     }
 
     protected virtual void AllocateUnits(int number) {

@@ -35,6 +35,7 @@ public class RenderFader : StartUpShutDownBehaviour {
 		
 		if (!ignoreInitialColour)
 			SetColour(initialColour);
+		colourAtTransitionStart = objectToFade.renderer.material.GetColor(colourPropertyName);
 	}
 	
 	void Update () {
@@ -64,12 +65,12 @@ public class RenderFader : StartUpShutDownBehaviour {
 	}
 	
 	/// <summary>
-	/// Starts a fade of the given length from the renderer's main colour. A time of zero changes
+	/// Starts a fade of the given length from the faded colour as it is now. A time of zero changes
 	/// nothing, because the fade branch needs a positive timer.
 	/// </summary>
 	public void BeginNewTransition(float time, Color newTargetColour)
 	{
-		colourAtTransitionStart = renderer.material.color;
+		colourAtTransitionStart = objectToFade.renderer.material.GetColor(colourPropertyName);
 		targetColour = newTargetColour;
 		transitionTime = time;
 		transitionTimer = time;
