@@ -290,6 +290,9 @@ public abstract class UIItemSlot : MonoBehaviour
 		set { mDraggedItem = value; }
 	}
 
+	/// <summary>The sprite that shows the observed item's icon (the editor sets it); hidden while the place is empty.</summary>
+	public UISprite icon;
+
 	protected abstract InvGameItem observedItem { get; }
 
 	/// <summary>Puts the item in the observed place and returns the one it displaced (or the item itself if refused).</summary>
@@ -298,5 +301,16 @@ public abstract class UIItemSlot : MonoBehaviour
 	void OnClick()
 	{
 		mDraggedItem = Replace(mDraggedItem);
+	}
+
+	/// <summary>Shows the observed item each frame, as NGUI's slot does: its base item's icon, or nothing.</summary>
+	void Update()
+	{
+		if (icon == null)
+			return;
+		InvGameItem item = observedItem;
+		InvBaseItem bi = item != null ? item.baseItem : null;
+		icon.enabled = bi != null;
+		icon.spriteName = bi != null ? bi.iconName : "";
 	}
 }

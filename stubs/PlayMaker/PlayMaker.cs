@@ -2,6 +2,7 @@
 // project's actions use, and PlayMakerFSM, a small real state machine whose states the host builds in code.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -282,7 +283,11 @@ public class PlayMakerFSM : MonoBehaviour
 		get { return active != null ? active.name : null; }
 	}
 
-	/// <summary>Host-side: adds a state with its actions (each gets this FSM's Fsm). The first state added is the start state.</summary>
+	/// <summary>
+	/// Host-side: adds a state with its actions (each gets this FSM's Fsm). The first state added is the start state.
+	/// As PlayMaker's saved action data does, a public Fsm parameter left null (as Reset leaves it) gets its
+	/// default: the owner for an FsmOwnerDefault, 0 or false for an FsmFloat or FsmBool.
+	/// </summary>
 	public void AddState(string name, params FsmStateAction[] actions)
 	{
 		if (FindState(name) != null)
@@ -291,7 +296,15 @@ public class PlayMakerFSM : MonoBehaviour
 		state.name = name;
 		state.actions = actions ?? new FsmStateAction[0];
 		foreach (FsmStateAction action in state.actions)
+		{
 			action.Fsm = Fsm;
+			foreach (FieldInfo field in action.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				Type type = field.FieldType;
+				if (field.GetValue(action) == null && (type == typeof(FsmOwnerDefault) || type == typeof(FsmFloat) || type == typeof(FsmBool)))
+					field.SetValue(action, Activator.CreateInstance(type));
+			}
+		}
 		states.Add(state);
 	}
 
