@@ -59,7 +59,7 @@ public class AxialBlackHole : MonoBehaviour {
 			Vector3 nextPosition = rigidbody.position + deltaVelocity * Time.fixedDeltaTime;
 			Vector3 focus = rigidbody.position + displacement;
 
-			if (Vector3.Dot (deltaVelocity + focus, nextPosition - focus) > 0) {
+			if (Vector3.Dot (deltaVelocity, nextPosition - focus) > 0) {
 				// we're going to fly right on by without, so let's just slow down.
 				Vector3 targetVelocity = displacement / Time.fixedDeltaTime;
 				
