@@ -7,6 +7,7 @@ using UnityEngine;
 public class PerformanceManager
 {
 	List<Performance> _currentPerformances = new List<Performance>();
+	Dictionary<Performance, float> _handedOn = new Dictionary<Performance, float>();
 
 
 	public int NumberOfPerformances
@@ -33,25 +34,36 @@ public class PerformanceManager
 		float t = timePassed;
 		for (int i = 0; i < _currentPerformances.Count; ++i)
 		{
-			// Every performance gets the full frame time; the method returns the result of the
-			// last one only, or the input when the list is empty.
-			t = _currentPerformances[i].LumpUpdate(timePassed);
+			// A performance gets the frame time, or in the frame it starts the time its predecessor
+			// handed on; the method returns the result of the last one only, or the input when the
+			// list is empty.
+			Performance current = _currentPerformances[i];
+			float given;
+			if (!_handedOn.Remove(current, out given))
+				given = timePassed;
+			t = current.LumpUpdate(given);
 			if (t >= 0)
 			{
-				Lump.PerformanceLog("Performance ended: " + _currentPerformances[i]);
-				_currentPerformances[i].Completed = true;
-				foreach (Performance p in _currentPerformances[i].Next)
+				Lump.PerformanceLog("Performance ended: " + current);
+				current.Completed = true;
+				// ClearPerformances empties the list, itself included; the list starts again with its followers.
+				if (_currentPerformances.Count == 0)
+					i = 0;
+				else
+					_currentPerformances.RemoveAt(i);
+				foreach (Performance p in current.Next)
         		{
 					// Follow-on performances receive the finished one's actors; non-beat ones are
 					// appended and may run later in this same loop.
-					Lump.AddPerformance(p, _currentPerformances[i].Actors);
+					_handedOn[p] = t;
+					Lump.AddPerformance(p, current.Actors);
 				}
 
-				_currentPerformances.RemoveAt(i);
 				--i;
 			}
 		}
 
+		_handedOn.Clear();
 		return t;
 	}
 }
