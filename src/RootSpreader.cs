@@ -44,7 +44,7 @@ public class RootSpreader : MonoBehaviour {
 				// this spreader.
 				plant.MyTransform.parent = this.transform;
 				plant.MyTransform.localRotation = Quaternion.Euler(0.0f, 0.0f, rot);
-				plant.MyTransform.localPosition = pos+myCentralPos;
+				plant.MyTransform.localPosition = pos;
 				
 				PlantRoot root = plant.GetComponent<PlantRoot>();
 				if (root != null) {
