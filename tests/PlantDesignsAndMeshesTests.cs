@@ -6,12 +6,16 @@ using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
-public class PlantDesignsAndMeshesTests : SceneTest
+/// <summary>
+/// A plant scene: PlantDatabase loads afresh for each test, and a test may move the working folder
+/// and persistentDataPath into a temporary folder, removed afterwards.
+/// </summary>
+public abstract class PlantSceneTest : SceneTest
 {
 	readonly string home = Directory.GetCurrentDirectory();
-	string temp;
+	protected string temp;
 
-	public PlantDesignsAndMeshesTests()
+	protected PlantSceneTest()
 	{
 		ReloadPlantDatabase();
 	}
@@ -26,20 +30,22 @@ public class PlantDesignsAndMeshesTests : SceneTest
 	}
 
 	/// <summary>The database loads once per process; each test starts it afresh.</summary>
-	static void ReloadPlantDatabase()
+	protected static void ReloadPlantDatabase()
 	{
 		typeof(PlantDatabase).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
-	/// <summary>The working folder and persistentDataPath move to a temporary folder.</summary>
-	void InTempFolder()
+	protected void InTempFolder()
 	{
-		temp = Path.Combine(Path.GetTempPath(), "PlantDesigns" + Guid.NewGuid().ToString("N"));
+		temp = Path.Combine(Path.GetTempPath(), "PlantScene" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(temp);
 		Directory.SetCurrentDirectory(temp);
 		Application.persistentDataPath = Path.Combine(temp, "data");
 	}
+}
 
+public class PlantDesignsAndMeshesTests : PlantSceneTest
+{
 	static void Near(Vector3 expected, Vector3 actual)
 	{
 		Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected + ", got " + actual);

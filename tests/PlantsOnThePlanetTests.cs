@@ -6,33 +6,21 @@ using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
-public class PlantsOnThePlanetTests : SceneTest
+public class PlantsOnThePlanetTests : PlantSceneTest
 {
 	const string Roots = "RC_PlantBudRootsMeshed", Leaves = "RC_PlantLeaf_01_Maple", Flowers = "RC_PlantBudFlower_01_Simple";
-	readonly string home = Directory.GetCurrentDirectory();
-	string temp;
 	Material stemMaterial;
 
 	public PlantsOnThePlanetTests()
 	{
 		PlanetStatus.PlantRoots.Clear();
-		ReloadPlantDatabase();
 	}
 
 	public override void Dispose()
 	{
-		Directory.SetCurrentDirectory(home);
-		if (temp != null)
-			Directory.Delete(temp, true);
-		ReloadPlantDatabase();
 		PlanetStatus.PlantRoots.Clear();
 		NGUISpriteFadeOutWithPlanetHealth.ShowTutorial = true;
 		base.Dispose();
-	}
-
-	static void ReloadPlantDatabase()
-	{
-		typeof(PlantDatabase).GetField("isLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 	}
 
 	static GameObject Prefab<T>(string pool, int build) where T : Component
@@ -289,10 +277,7 @@ public class PlantsOnThePlanetTests : SceneTest
 	[Fact]
 	public void PlantMakerRebuildsItsSampleAndCarriesEveryDesignFieldBothWays()
 	{
-		temp = Path.Combine(Path.GetTempPath(), "PlantMaker" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(temp);
-		Directory.SetCurrentDirectory(temp);
-		Application.persistentDataPath = Path.Combine(temp, "data");
+		InTempFolder();
 		PlantProperties odd = PlantProperties.NewPlant();
 		int n = 0;
 		foreach (FieldInfo field in typeof(PlantProperties).GetFields())
