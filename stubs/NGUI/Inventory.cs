@@ -15,8 +15,6 @@ public class InvBaseItem
 		Weapon,
 		Shield,
 		Body,
-		Shoulders,
-		Bracers,
 		Boots,
 		Trinket,
 	}
@@ -24,13 +22,11 @@ public class InvBaseItem
 	/// <summary>The item's ID within its database (the lower 16 bits of a full ID).</summary>
 	public int id16;
 	public string name = "";
-	public string description = "";
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
 	/// <summary>The prefab shown on the character when the item is equipped.</summary>
 	public GameObject attachment;
-	public Color color = Color.white;
 	public string iconName = "";
 }
 
@@ -70,11 +66,6 @@ public class InvGameItem
 	{
 		mBaseItemID = id;
 		mBaseItem = bi;
-	}
-
-	public int baseItemID
-	{
-		get { return mBaseItemID; }
 	}
 
 	/// <summary>The base item given when made, or else the one the ID finds in the databases.</summary>
@@ -167,16 +158,6 @@ public class InvEquipment : MonoBehaviour
 	[SerializeField]
 	InvGameItem[] mItems = new InvGameItem[SlotCount];
 
-	/// <summary>The equipped items, indexed by (int)InvBaseItem.Slot; null where a slot is empty.</summary>
-	public InvGameItem[] equippedItems
-	{
-		get
-		{
-			EnsureSlots();
-			return mItems;
-		}
-	}
-
 	/// <summary>Puts the item in its base item's slot and returns the item it displaced; an item without a slot comes back unchanged.</summary>
 	public InvGameItem Equip(InvGameItem item)
 	{
@@ -233,8 +214,6 @@ public class UIItemStorage : MonoBehaviour
 {
 	/// <summary>The number of places; Replace refuses an index at or past it. 0 or less means no limit.</summary>
 	public int maxItemCount = 8;
-	public int maxRows = 4;
-	public int maxColumns = 4;
 
 	[SerializeField]
 	List<InvGameItem> mItems = new List<InvGameItem>();

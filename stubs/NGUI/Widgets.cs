@@ -8,12 +8,6 @@ public class UIWidget : MonoBehaviour
 	[SerializeField]
 	Color mColor = Color.white;
 
-	public Color color
-	{
-		get { return mColor; }
-		set { mColor = value; }
-	}
-
 	public float alpha
 	{
 		get { return mColor.a; }

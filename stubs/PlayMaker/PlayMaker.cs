@@ -50,13 +50,6 @@ namespace HutongGames.PlayMaker
 	public class Fsm
 	{
 		readonly PlayMakerFSM component;
-		readonly GameObject owner;
-
-		/// <summary>A machine owned by the given GameObject (PlayMakerFSM makes its own).</summary>
-		public Fsm(GameObject owner)
-		{
-			this.owner = owner;
-		}
 
 		internal Fsm(PlayMakerFSM component)
 		{
@@ -65,7 +58,7 @@ namespace HutongGames.PlayMaker
 
 		public GameObject GameObject
 		{
-			get { return component != null ? component.gameObject : owner; }
+			get { return component != null ? component.gameObject : null; }
 		}
 
 		/// <summary>The owner when the owner-default says UseOwner, otherwise its GameObject; null for none.</summary>
@@ -183,22 +176,16 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public readonly string Category;
-
 		public ActionCategoryAttribute(string category)
 		{
-			Category = category;
 		}
 	}
 
 	[AttributeUsage(AttributeTargets.All)]
 	public sealed class TooltipAttribute : Attribute
 	{
-		public readonly string Text;
-
 		public TooltipAttribute(string text)
 		{
-			Text = text;
 		}
 	}
 
@@ -210,21 +197,8 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class CheckForComponentAttribute : Attribute
 	{
-		public readonly Type[] Types;
-
 		public CheckForComponentAttribute(Type type0)
 		{
-			Types = new Type[] { type0 };
-		}
-
-		public CheckForComponentAttribute(Type type0, Type type1)
-		{
-			Types = new Type[] { type0, type1 };
-		}
-
-		public CheckForComponentAttribute(Type type0, Type type1, Type type2)
-		{
-			Types = new Type[] { type0, type1, type2 };
 		}
 	}
 }

@@ -115,7 +115,7 @@ namespace UnityEngine
 			return granted.Contains(mode);
 		}
 
-		/// <summary>Host: grants or refuses the user's permission for the camera or microphone (refused by default).</summary>
+		/// <summary>Host: grants or refuses the user's permission for the camera (refused by default).</summary>
 		public static void GrantUserAuthorization(UserAuthorization mode, bool grant)
 		{
 			if (grant)
@@ -137,11 +137,6 @@ namespace UnityEngine
 				Directory.CreateDirectory(folder);
 			BlankPng.Write(path, Math.Max(1, Screen.width) * factor, Math.Max(1, Screen.height) * factor);
 			capturedScreenshots.Add(path);
-		}
-
-		public static void CaptureScreenshot(string filename)
-		{
-			CaptureScreenshot(filename, 1);
 		}
 	}
 
@@ -227,23 +222,14 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor,
-		OSXPlayer,
-		WindowsPlayer,
-		OSXWebPlayer,
-		OSXDashboardPlayer,
-		WindowsWebPlayer,
-		WindowsEditor,
 		IPhonePlayer,
 		Android,
-		LinuxPlayer,
-		LinuxEditor,
-		WebGLPlayer
+		LinuxPlayer
 	}
 
 	public enum UserAuthorization
 	{
-		WebCam = 1,
-		Microphone = 2
+		WebCam = 1
 	}
 
 	public static class Screen

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's asset types: TextAsset and Resources.LoadAll (reading the files under
-// Assets/Resources/<path> in the current working folder), AudioClip and AudioSource (no sound; a clip plays
-// for its length), AnimationCurve and Keyframe (real Hermite evaluation), and ParticleSystem (a play flag).
+// Assets/Resources/<path> in the current working folder), AudioClip (a host-set length) and AudioSource (its
+// clip; no sound), AnimationCurve and Keyframe (real Hermite evaluation), and ParticleSystem (a play flag).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,11 +11,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly string _text;
-
-		public TextAsset()
-			: this("")
-		{
-		}
 
 		public TextAsset(string text)
 		{
@@ -61,11 +56,6 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
 	}
 
 	public class AudioClip : Object
@@ -74,39 +64,10 @@ namespace UnityEngine
 		public float length { get; set; }
 	}
 
-	/// <summary>Makes no sound: after Play it is playing until Stop, or until its clip's length has passed (unless it loops).</summary>
+	/// <summary>Makes no sound: it only holds its clip.</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop;
-		public float volume = 1f;
-		public float pitch = 1f;
-
-		bool playing;
-		float startTime;
-
-		public bool isPlaying
-		{
-			get
-			{
-				if (!playing)
-					return false;
-				if (loop || clip == null)
-					return true;
-				return Time.time - startTime < clip.length;
-			}
-		}
-
-		public void Play()
-		{
-			playing = true;
-			startTime = Time.time;
-		}
-
-		public void Stop()
-		{
-			playing = false;
-		}
 	}
 
 	public struct Keyframe
@@ -115,14 +76,6 @@ namespace UnityEngine
 		public float value;
 		public float inTangent;
 		public float outTangent;
-
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-			inTangent = 0f;
-			outTangent = 0f;
-		}
 
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
@@ -151,44 +104,8 @@ namespace UnityEngine
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
-			this.keys = keys;
-		}
-
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_Keys.Clone(); }
-			set
-			{
-				// OrderBy is stable: keys at the same time keep their order.
-				Keyframe[] sorted = value == null ? new Keyframe[0] : value.OrderBy(key => key.time).ToArray();
-				m_Keys = sorted;
-			}
-		}
-
-		public int length
-		{
-			get { return m_Keys.Length; }
-		}
-
-		public Keyframe this[int index]
-		{
-			get { return m_Keys[index]; }
-		}
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> list = new List<Keyframe>(m_Keys);
-			int index = 0;
-			while (index < list.Count && list[index].time <= key.time)
-				index++;
-			list.Insert(index, key);
-			m_Keys = list.ToArray();
-			return index;
+			// OrderBy is stable: keys at the same time keep their order.
+			m_Keys = keys == null ? new Keyframe[0] : keys.OrderBy(key => key.time).ToArray();
 		}
 
 		public float Evaluate(float time)
@@ -225,12 +142,6 @@ namespace UnityEngine
 		{
 			float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, slope, slope), new Keyframe(timeEnd, valueEnd, slope, slope));
-		}
-
-		/// <summary>An ease in and out from (timeStart, valueStart) to (timeEnd, valueEnd): both tangents are 0.</summary>
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 		}
 	}
 

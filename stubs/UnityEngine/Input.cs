@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input and its device types (KeyCode, Touch, Gyroscope, DeviceOrientation):
-// a plain device the host drives between frames. GetKeyDown/GetKeyUp (and the mouse button edges) are
+// a plain device the host drives between frames. GetKeyDown/GetKeyUp (and GetMouseButtonDown) are
 // true from the host's change until the end of the next frame (Host.FrameEnded); everything resets on
 // Host.Cleared.
 using System;
@@ -14,7 +14,6 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		static readonly HashSet<int> mouseHeld = new HashSet<int>();
 		static readonly HashSet<int> mouseDown = new HashSet<int>();
-		static readonly HashSet<int> mouseUp = new HashSet<int>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
 		static readonly Gyroscope _gyro = new Gyroscope();
@@ -39,7 +38,6 @@ namespace UnityEngine
 			keysUp.Clear();
 			mouseHeld.Clear();
 			mouseDown.Clear();
-			mouseUp.Clear();
 			axes.Clear();
 			buttons.Clear();
 			_touches = new Touch[0];
@@ -54,7 +52,6 @@ namespace UnityEngine
 			keysDown.Clear();
 			keysUp.Clear();
 			mouseDown.Clear();
-			mouseUp.Clear();
 		}
 
 		// ---- Read by the game ----
@@ -84,11 +81,6 @@ namespace UnityEngine
 			return mouseDown.Contains(button);
 		}
 
-		public static bool GetMouseButtonUp(int button)
-		{
-			return mouseUp.Contains(button);
-		}
-
 		/// <summary>The value the host set for the axis; 0 for a name it never set.</summary>
 		public static float GetAxis(string axisName)
 		{
@@ -115,11 +107,6 @@ namespace UnityEngine
 			get { return (Touch[])_touches.Clone(); }
 		}
 
-		public static Touch GetTouch(int index)
-		{
-			return _touches[index];
-		}
-
 		public static Gyroscope gyro
 		{
 			get { return _gyro; }
@@ -136,13 +123,13 @@ namespace UnityEngine
 				keysUp.Add(key);
 		}
 
-		/// <summary>Presses or releases a mouse button (0 left, 1 right, 2 middle), with edges like SetKey.</summary>
+		/// <summary>Presses or releases a mouse button (0 left, 1 right, 2 middle), with a down edge like SetKey's.</summary>
 		public static void SetMouseButton(int button, bool held)
 		{
 			if (held && mouseHeld.Add(button))
 				mouseDown.Add(button);
-			else if (!held && mouseHeld.Remove(button))
-				mouseUp.Add(button);
+			else if (!held)
+				mouseHeld.Remove(button);
 		}
 
 		public static void SetAxis(string axisName, float value)
@@ -165,11 +152,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
-
 		public Touch(Vector2 position)
 		{
-			fingerId = 0;
 			this.position = position;
 		}
 
@@ -194,88 +178,20 @@ namespace UnityEngine
 	{
 		Unknown,
 		Portrait,
-		PortraitUpsideDown,
 		LandscapeLeft,
-		LandscapeRight,
-		FaceUp,
-		FaceDown
+		LandscapeRight
 	}
 
 	public enum KeyCode
 	{
 		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Pause = 19,
 		Escape = 27,
 		Space = 32,
-		Alpha0 = 48,
-		Alpha1 = 49,
-		Alpha2 = 50,
-		Alpha3 = 51,
-		Alpha4 = 52,
-		Alpha5 = 53,
-		Alpha6 = 54,
-		Alpha7 = 55,
-		Alpha8 = 56,
-		Alpha9 = 57,
-		A = 97,
-		B = 98,
-		C = 99,
-		D = 100,
-		E = 101,
-		F = 102,
-		G = 103,
-		H = 104,
-		I = 105,
-		J = 106,
 		K = 107,
-		L = 108,
-		M = 109,
-		N = 110,
-		O = 111,
-		P = 112,
-		Q = 113,
-		R = 114,
-		S = 115,
-		T = 116,
-		U = 117,
-		V = 118,
-		W = 119,
-		X = 120,
-		Y = 121,
-		Z = 122,
-		Delete = 127,
-		UpArrow = 273,
-		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
-		Insert = 277,
-		Home = 278,
-		End = 279,
-		PageUp = 280,
-		PageDown = 281,
-		F1 = 282,
-		F2 = 283,
-		F3 = 284,
-		F4 = 285,
-		F5 = 286,
-		F6 = 287,
-		F7 = 288,
-		F8 = 289,
-		F9 = 290,
-		F10 = 291,
-		F11 = 292,
 		F12 = 293,
 		RightShift = 303,
-		LeftShift = 304,
-		RightControl = 305,
-		LeftControl = 306,
-		RightAlt = 307,
-		LeftAlt = 308,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325
+		LeftShift = 304
 	}
 }

@@ -85,10 +85,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -189,11 +185,6 @@ namespace UnityEngine
 			return GetComponentsInChildren<T>(false).FirstOrDefault();
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			return GetComponentsInChildren<T>(false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			List<T> found = new List<T>();
@@ -208,11 +199,6 @@ namespace UnityEngine
 			found.AddRange(GetComponents<T>());
 			foreach (Transform child in transform)
 				child.gameObject.CollectInChildren(found, includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null);
 		}
 
 		/// <summary>Calls the method of that name, whatever its visibility, on every component.</summary>
@@ -245,12 +231,6 @@ namespace UnityEngine
 			set { gameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public Rigidbody rigidbody
 		{
 			get { return gameObject.rigidbody; }
@@ -264,11 +244,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component
 		{
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>() where T : Component
@@ -350,11 +325,6 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)method.Invoke(this, null));
 		}
 
-		public void StopAllCoroutines()
-		{
-			coroutines.Clear();
-		}
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -388,16 +358,6 @@ namespace UnityEngine
 				Vector3 parentScale = _parent == null ? Vector3.one : _parent.lossyScale;
 				localScale = new Vector3(worldScale.x / parentScale.x, worldScale.y / parentScale.y, worldScale.z / parentScale.z);
 			}
-		}
-
-		public void SetParent(Transform newParent)
-		{
-			parent = newParent;
-		}
-
-		public Transform root
-		{
-			get { return _parent == null ? this : _parent.root; }
 		}
 
 		public int childCount
@@ -487,11 +447,6 @@ namespace UnityEngine
 			Vector3 look = worldPosition - position;
 			if (look.sqrMagnitude > 0f)
 				rotation = Quaternion.LookRotation(look, worldUp);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
 		}
 	}
 }

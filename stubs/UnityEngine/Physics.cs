@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's physics: Rigidbody (integrated at each fixed step, no collision detection),
-// Physics.gravity, ForceMode, the colliders (Collider, SphereCollider, BoxCollider, CharacterController),
+// Physics.gravity, ForceMode, the colliders (Collider, SphereCollider, CharacterController),
 // Collision and ContactPoint (built by the host, which delivers OnCollisionEnter/Stay with SendMessage),
 // a flat Terrain, and LayerMask with layer names the host defines. Host-set state resets on Host.Cleared.
 using System.Collections.Generic;
@@ -83,12 +83,6 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
 		/// <summary>Ignored while the body is kinematic, as in Unity.</summary>
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
@@ -110,11 +104,6 @@ namespace UnityEngine
 				_velocity += force;
 				break;
 			}
-		}
-
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force)
-		{
-			AddForce(new Vector3(x, y, z), mode);
 		}
 
 		/// <summary>The force in the body's local axes, turned into world axes by its rotation.</summary>
@@ -167,11 +156,6 @@ namespace UnityEngine
 			asleep = true;
 		}
 
-		public void WakeUp()
-		{
-			asleep = false;
-		}
-
 		public bool IsSleeping()
 		{
 			return asleep;
@@ -212,8 +196,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class SphereCollider : Collider
@@ -222,28 +204,15 @@ namespace UnityEngine
 		public float radius = 0.5f;
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
-
 	[System.Flags]
 	public enum CollisionFlags
 	{
-		None = 0,
-		Sides = 1,
-		Above = 2,
-		Below = 4
+		None = 0
 	}
 
 	/// <summary>Moves without colliding: Move shifts the transform by the whole motion.</summary>
 	public class CharacterController : Collider
 	{
-		public float radius = 0.5f;
-		public float height = 2f;
-		public Vector3 center;
-
 		public CollisionFlags Move(Vector3 motion)
 		{
 			transform.position = transform.position + motion;
@@ -277,11 +246,6 @@ namespace UnityEngine
 	/// <summary>Built by the host and delivered with SendMessage("OnCollisionEnter", collision) or OnCollisionStay.</summary>
 	public class Collision
 	{
-		public Collision()
-		{
-			contacts = new ContactPoint[0];
-		}
-
 		public Collision(Vector3 relativeVelocity, params ContactPoint[] contacts)
 		{
 			this.relativeVelocity = relativeVelocity;
@@ -290,19 +254,6 @@ namespace UnityEngine
 
 		public Vector3 relativeVelocity { get; set; }
 		public ContactPoint[] contacts { get; set; }
-
-		/// <summary>The other object, if the host names one.</summary>
-		public GameObject gameObject { get; set; }
-
-		public Transform transform
-		{
-			get { return gameObject == null ? null : gameObject.transform; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return gameObject == null ? null : gameObject.rigidbody; }
-		}
 	}
 
 	/// <summary>A flat terrain: its surface lies `height` above the terrain's own position everywhere.</summary>
@@ -321,8 +272,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
-
-		public int value;
 
 		static LayerMask()
 		{
@@ -353,27 +302,6 @@ namespace UnityEngine
 		{
 			int layer;
 			return layerName != null && layers.TryGetValue(layerName, out layer) ? layer : -1;
-		}
-
-		/// <summary>The name of the layer, or "" when it has none.</summary>
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> pair in layers)
-				if (pair.Value == layer)
-					return pair.Key;
-			return "";
-		}
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.value;
-		}
-
-		public static implicit operator LayerMask(int intVal)
-		{
-			LayerMask mask;
-			mask.value = intVal;
-			return mask;
 		}
 	}
 }

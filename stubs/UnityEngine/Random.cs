@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Random (seedable random numbers, ranges, points in circles and spheres), written from what src/ calls.
+// Stand-in for UnityEngine.Random (seedable random numbers, ranges, points in the unit circle), written from what src/ calls.
 using System;
 
 namespace UnityEngine
@@ -46,39 +46,6 @@ namespace UnityEngine
 				double radius = Math.Sqrt(s_Generator.NextDouble());
 				double angle = s_Generator.NextDouble() * 2.0 * Math.PI;
 				return new Vector2((float)(radius * Math.Cos(angle)), (float)(radius * Math.Sin(angle)));
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				double z = s_Generator.NextDouble() * 2.0 - 1.0;
-				double angle = s_Generator.NextDouble() * 2.0 * Math.PI;
-				double ring = Math.Sqrt(Math.Max(0.0, 1.0 - z * z));
-				return new Vector3((float)(ring * Math.Cos(angle)), (float)(ring * Math.Sin(angle)), (float)z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				return onUnitSphere * (float)Math.Cbrt(s_Generator.NextDouble());
-			}
-		}
-
-		// Uniformly distributed unit quaternion (Shoemake's method).
-		public static Quaternion rotation
-		{
-			get
-			{
-				double u1 = s_Generator.NextDouble();
-				double u2 = s_Generator.NextDouble() * 2.0 * Math.PI;
-				double u3 = s_Generator.NextDouble() * 2.0 * Math.PI;
-				double a = Math.Sqrt(1.0 - u1);
-				double b = Math.Sqrt(u1);
-				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
 			}
 		}
 	}

@@ -45,16 +45,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A bag of named shader properties. An unset colour reads black, except "_Color" (the main colour,
-	/// `color`), which reads white; an unset float reads 0.
+	/// A bag of named shader properties. An unset colour reads black, except "_Color" (the main colour),
+	/// which reads white; an unset float reads 0.
 	/// </summary>
 	public class Material : Object
 	{
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		public Material()
 		{
@@ -68,25 +66,12 @@ namespace UnityEngine
 			floats = new Dictionary<string, float>(source.floats);
 			colors = new Dictionary<string, Color>(source.colors);
 			textures = new Dictionary<string, Texture>(source.textures);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
-			scales = new Dictionary<string, Vector2>(source.scales);
-		}
-
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
 		}
 
 		public Texture mainTexture
 		{
 			get { return GetTexture("_MainTex"); }
 			set { SetTexture("_MainTex", value); }
-		}
-
-		public bool HasProperty(string propertyName)
-		{
-			return floats.ContainsKey(propertyName) || colors.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
 		}
 
 		public void SetFloat(string propertyName, float value)
@@ -123,28 +108,6 @@ namespace UnityEngine
 			Texture value;
 			return textures.TryGetValue(propertyName, out value) ? value : null;
 		}
-
-		public void SetTextureOffset(string propertyName, Vector2 offset)
-		{
-			offsets[propertyName] = offset;
-		}
-
-		public Vector2 GetTextureOffset(string propertyName)
-		{
-			Vector2 value;
-			return offsets.TryGetValue(propertyName, out value) ? value : Vector2.zero;
-		}
-
-		public void SetTextureScale(string propertyName, Vector2 scale)
-		{
-			scales[propertyName] = scale;
-		}
-
-		public Vector2 GetTextureScale(string propertyName)
-		{
-			Vector2 value;
-			return scales.TryGetValue(propertyName, out value) ? value : Vector2.one;
-		}
 	}
 
 	public enum TextureWrapMode
@@ -177,7 +140,7 @@ namespace UnityEngine
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
 	}
 
-	/// <summary>Real pixels, row by row from the bottom left; a new texture is transparent black. Apply does nothing.</summary>
+	/// <summary>Real pixels, row by row from the bottom left; a new texture is transparent black.</summary>
 	public class Texture2D : Texture
 	{
 		readonly int _width;
@@ -216,13 +179,6 @@ namespace UnityEngine
 			return i < 0 ? 0 : i >= size ? size - 1 : i;
 		}
 
-		/// <summary>Does nothing outside the texture.</summary>
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < _width && y < _height)
-				pixels[x + y * _width] = color;
-		}
-
 		public Color[] GetPixels()
 		{
 			return (Color[])pixels.Clone();
@@ -252,10 +208,6 @@ namespace UnityEngine
 			for (int row = 0; row < blockHeight; row++)
 				for (int column = 0; column < blockWidth; column++)
 					pixels[x + column + (y + row) * _width] = colors[column + row * blockWidth];
-		}
-
-		public void Apply()
-		{
 		}
 	}
 
@@ -330,21 +282,14 @@ namespace UnityEngine
 			get { return (WebCamDevice[])listed.Clone(); }
 		}
 
-		public WebCamTexture()
-			: this("", 0, 0, 0)
-		{
-		}
-
 		public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
 		{
 			this.deviceName = deviceName;
 			this.requestedWidth = requestedWidth;
 			this.requestedHeight = requestedHeight;
-			this.requestedFPS = requestedFPS;
 		}
 
 		public string deviceName { get; set; }
-		public float requestedFPS { get; set; }
 
 		public bool isPlaying
 		{
@@ -354,11 +299,6 @@ namespace UnityEngine
 		public void Play()
 		{
 			playing = true;
-		}
-
-		public void Pause()
-		{
-			playing = false;
 		}
 
 		public void Stop()
@@ -390,19 +330,9 @@ namespace UnityEngine
 			}
 			return wide ? requestedWidth : requestedHeight;
 		}
-
-		public int videoRotationAngle
-		{
-			get { return 0; }
-		}
-
-		public bool videoVerticallyMirrored
-		{
-			get { return false; }
-		}
 	}
 
-	/// <summary>Holds the arrays it is given (copied in and out, as Unity's are); the Recalculate calls do nothing.</summary>
+	/// <summary>Holds the arrays it is given (copied in and out, as Unity's are).</summary>
 	public class Mesh : Object
 	{
 		Vector3[] _vertices = new Vector3[0];
@@ -464,25 +394,6 @@ namespace UnityEngine
 		{
 			get { return _vertices.Length; }
 		}
-
-		public void Clear()
-		{
-			_vertices = new Vector3[0];
-			_normals = new Vector3[0];
-			_triangles = new int[0];
-			_uv = new Vector2[0];
-			_uv1 = new Vector2[0];
-			_uv2 = new Vector2[0];
-			_colors = new Color[0];
-		}
-
-		public void RecalculateBounds()
-		{
-		}
-
-		public void RecalculateNormals()
-		{
-		}
 	}
 
 	public class MeshFilter : Component
@@ -508,8 +419,6 @@ namespace UnityEngine
 
 		/// <summary>The vertical field of view, in degrees.</summary>
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		float _aspect = -1f;
 
 		static Camera()
@@ -545,16 +454,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Width over height: Screen.width / Screen.height unless set; ResetAspect goes back to that.</summary>
+		/// <summary>Width over height: Screen.width / Screen.height unless set.</summary>
 		public float aspect
 		{
 			get { return _aspect > 0f ? _aspect : Screen.width / (float)Screen.height; }
 			set { _aspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			_aspect = -1f;
 		}
 
 		/// <summary>Half the view's height at one unit along the forward axis.</summary>
@@ -582,21 +486,6 @@ namespace UnityEngine
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return ViewportToScreenPoint(WorldToViewportPoint(position));
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
 		}
 	}
 

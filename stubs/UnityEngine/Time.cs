@@ -6,8 +6,6 @@ namespace UnityEngine
 		static float _fixedDeltaTime = 0.02f;
 
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float time { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale = 1f;
@@ -20,16 +18,14 @@ namespace UnityEngine
 
 		internal static void BeginFrame(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
-			time += deltaTime;
 			realtimeSinceStartup += dt;
 			frameCount++;
 		}
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
+			deltaTime = realtimeSinceStartup = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 			_fixedDeltaTime = 0.02f;

@@ -45,11 +45,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		remaining = clipLength;
 	}
 
-	public void Stop()
-	{
-		remaining = 0f;
-	}
-
 	void Update()
 	{
 		if (remaining > 0f)
