@@ -94,38 +94,17 @@ public class InvGameItem
 	}
 }
 
-/// <summary>A scene component holding base items; every live database is in the static list.</summary>
+/// <summary>A scene component holding base items; every live database is in `list`.</summary>
 public class InvDatabase : MonoBehaviour
 {
-	static readonly List<InvDatabase> databases = new List<InvDatabase>();
-
 	/// <summary>Picks the database in full IDs: the upper 16 bits of an ID are the databaseID.</summary>
 	public int databaseID;
 	public List<InvBaseItem> items = new List<InvBaseItem>();
 
-	static InvDatabase()
-	{
-		Host.Cleared += () => databases.Clear();
-	}
-
-	public InvDatabase()
-	{
-		databases.Add(this);
-	}
-
-	/// <summary>The live databases, in the order they were made.</summary>
+	/// <summary>The live databases, in the order their objects were made.</summary>
 	public static InvDatabase[] list
 	{
-		get
-		{
-			databases.RemoveAll(d => d == null);
-			return databases.ToArray();
-		}
-	}
-
-	void OnDestroy()
-	{
-		databases.Remove(this);
+		get { return Host.Components<InvDatabase>(); }
 	}
 
 	/// <summary>The base item of a full ID: the upper 16 bits pick the database, the lower 16 the item's id16.</summary>

@@ -222,23 +222,11 @@ public class PlayMakerFSM : MonoBehaviour
 		public readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
 	}
 
-	static readonly List<PlayMakerFSM> fsmList = new List<PlayMakerFSM>();
-
 	readonly List<State> states = new List<State>();
 	State active;
 	bool entered;
 	int depth;
 	Fsm fsm;
-
-	static PlayMakerFSM()
-	{
-		Host.Cleared += () => fsmList.Clear();
-	}
-
-	public PlayMakerFSM()
-	{
-		fsmList.Add(this);
-	}
 
 	/// <summary>The machine its actions see; its owner is this component's GameObject.</summary>
 	public Fsm Fsm
@@ -294,8 +282,7 @@ public class PlayMakerFSM : MonoBehaviour
 	/// <summary>Sends the event to every live FSM (enabled, on an active object in the scene).</summary>
 	public static void BroadcastEvent(string fsmEventName)
 	{
-		fsmList.RemoveAll(f => f == null);
-		foreach (PlayMakerFSM target in fsmList.ToArray())
+		foreach (PlayMakerFSM target in Host.Components<PlayMakerFSM>())
 		{
 			if (target && target.isActiveAndEnabled)
 				target.SendEvent(fsmEventName);

@@ -39,6 +39,12 @@ namespace UnityEngine
 			prefab.isPrefab = true;
 		}
 
+		/// <summary>Every live component of that type, prefabs' included, in the order their objects were made.</summary>
+		internal static T[] Components<T>() where T : Component
+		{
+			return objects.SelectMany(o => o.GetComponents<T>()).ToArray();
+		}
+
 		internal static void QueueDestroy(Object obj)
 		{
 			if (!destroyQueue.Contains(obj))

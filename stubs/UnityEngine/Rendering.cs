@@ -415,21 +415,9 @@ namespace UnityEngine
 	/// </summary>
 	public class Camera : Behaviour
 	{
-		static readonly List<Camera> cameras = new List<Camera>();
-
 		/// <summary>The vertical field of view, in degrees.</summary>
 		public float fieldOfView = 60f;
 		float _aspect = -1f;
-
-		static Camera()
-		{
-			Host.Cleared += cameras.Clear;
-		}
-
-		public Camera()
-		{
-			cameras.Add(this);
-		}
 
 		/// <summary>
 		/// The first enabled camera on an active object that is tagged "MainCamera", or failing that the first
@@ -439,11 +427,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				cameras.RemoveAll(c => c.destroyed);
 				Camera first = null;
-				foreach (Camera camera in cameras)
+				foreach (Camera camera in Host.Components<Camera>())
 				{
-					if (!camera.enabled || camera.gameObject == null || !camera.gameObject.activeInHierarchy)
+					if (!camera.isActiveAndEnabled)
 						continue;
 					if (camera.gameObject.tag == "MainCamera")
 						return camera;
