@@ -151,6 +151,7 @@ public class Beat : BeatRoot {
 		
 		GenerateMetaData();
 		EngageActors();
+		_actors = _actingEntitiesByRole;
 		// Reset before handing to Lump; otherwise a rerun beat would read as already complete.
 		subPerformance.SetCompletedRecursive(false);
 		Lump.AddPerformance(subPerformance, _actingEntitiesByRole);
@@ -237,7 +238,7 @@ public class Beat : BeatRoot {
 			for (int a = 0; a < _selectedActingCast.Count; a++) {
 				BeatRoot br = Entity.GetEntityByGuid(_selectedActingCast[a]).BeatEngagedIn;
 				if (br != null) {
-					if (!(br.Completed) || OwnedAtSomeLevelBy(br)) {
+					if (!(br.Completed) && !OwnedAtSomeLevelBy(br)) {
 						areAnyEngaged = false;
 						Lump.CastingLog("Actor " + Entity.GetEntityByGuid(_selectedActingCast[a]) + " is busy in beat " + br);
 					}

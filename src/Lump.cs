@@ -47,9 +47,9 @@ public class Lump : MonoBehaviour
 
         // Beats go to the heap and wait for their conditions; other performances start
         // immediately.
-        if (perf is Beat)
+        if (perf is BeatRoot)
         {
-	    	AddBeatToHeap((Beat)perf);
+	    	AddBeatToHeap((BeatRoot)perf);
         }
         else
         {

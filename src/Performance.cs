@@ -24,7 +24,7 @@ public class Performance : MonoBehaviour {
 		}
 	}
 
-	private Dictionary<string, Entity> _actors = null;
+	protected Dictionary<string, Entity> _actors = null;
 	public Dictionary<string, Entity> Actors {
 		get {
 			return _actors;

@@ -122,4 +122,66 @@ public class StoryBeatsTests : SceneTest
 		Assert.True(choice.Completed);
 		Assert.DoesNotContain("engaging 'C. Late'", Log);
 	}
+
+	static Beat Cast(Beat beat, string entity, string role)
+	{
+		beat.actingEntities.Add(entity);
+		beat.actingRoles.Add(role);
+		return beat;
+	}
+
+	[Fact]
+	public void SubBeatActsWithTheActorItsOwningBeatHolds()
+	{
+		Add<Lump>("Lump");
+		Entity rower = MakeEntity("Rower");
+		rower.uniqueLabel = "Rower1";
+		Beat outer = Cast(MakeBeat(rower, "W1"), "Rower1", "owner");
+		Beat inner = Cast(MakeBeat(outer.subPerformance, "W2"), "Rower1", "owner");
+		Step<LogMessage>(inner.subPerformance, "Log").message = "inner beat ran";
+		Ready(rower, outer);
+
+		Frames(5);
+		Assert.Contains("inner beat ran", Log);
+		Assert.Contains("Beat completed: W1 (Beat)", Log);
+		Assert.DoesNotContain("is busy in beat", Log);
+	}
+
+	[Fact]
+	public void CollectionInAChainWaitsOnTheHeapForItsChild()
+	{
+		Add<Lump>("Lump");
+		Entity teller = MakeEntity("Teller");
+		Beat opening = MakeBeat(teller, "A. Opening");
+		BeatCollection choice = Step<BeatCollection>(opening.subPerformance, "Choice");
+		Beat pick = MakeBeat(choice, "Pick");
+		Add<RecordBool>("Go", pick.engageCondition.transform).RecordName = "beats/pick";
+		Step<LogMessage>(pick.subPerformance, "Log").message = "picked";
+		Ready(teller, opening);
+
+		Frames(3);
+		Assert.True(Lump.IsBeatInHeap(choice));
+		RecordsLibrary.GlobalSet("beats/pick", true);
+		Frames(3);
+		Assert.Contains("picked", Log);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StepsAfterABeatGetItsCast()
+	{
+		Add<Lump>("Lump");
+		Entity rower = MakeEntity("Rower");
+		CharacterController body = rower.gameObject.AddComponent<CharacterController>();
+		Beat row = Cast(MakeBeat(rower, "A. Row"), "owner", "rower");
+		SimpleMoveCharacterController move = Step<SimpleMoveCharacterController>(row.Next[0], "Move");
+		move.RoleToMove = "rower";
+		move.TargetMovePoint = new GameObject("Target").transform;
+		move.TargetMovePoint.position = new Vector3(2, 0, 0);
+		Ready(rower, row);
+
+		Frames(10);
+		Assert.Same(rower, row.Actors["rower"]);
+		Assert.InRange(body.transform.position.x, 0.01f, 2f);
+	}
 }
