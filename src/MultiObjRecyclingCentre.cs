@@ -28,7 +28,7 @@ public class MultiObjRecyclingCentre : RecyclingCentre {
 
                 for (int j = 0; j < amount; j++) {
                     // Random insertion shuffles the weighted list as it grows.
-                    prefabWeightedList.Insert(Random.Range(0, prefabWeightedList.Count), prefabsToBuild[i]);
+                    prefabWeightedList.Insert(Random.Range(0, prefabWeightedList.Count + 1), prefabsToBuild[i]);
                 }
             }
         }

@@ -17,10 +17,10 @@ public class PhysxRecycleableObject : RecycleableItem {
     }
 
     public override void StartUpRecycleable(Vector3 position, Quaternion rotation, int seed) {
-        base.StartUpRecycleable(position, rotation, seed);
-        // Clears velocity carried over from the item's previous use.
+        // Clears velocity carried over from the item's previous use, before the start-up hooks set theirs.
         _rigidBody.velocity = Vector3.zero;
         _rigidBody.angularVelocity = Vector3.zero;
+        base.StartUpRecycleable(position, rotation, seed);
     }
 
     public override void ShutDownRecycleable() {

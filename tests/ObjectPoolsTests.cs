@@ -156,6 +156,33 @@ public class ObjectPoolsTests : SceneTest
 	}
 
 	[Fact]
+	public void MultiCentreMayBuildAnyPrefabFirst()
+	{
+		RecycleableItem[] prefabs = { Add<RecycleableItem>("First"), Add<RecycleableItem>("Second") };
+		foreach (RecycleableItem prefab in prefabs)
+			Host.KeepAsPrefab(prefab.gameObject);
+		MultiObjRecyclingCentre[] centres = Enumerable.Range(0, 20).Select(c => Add<MultiObjRecyclingCentre>("Pair" + c)).ToArray();
+		foreach (MultiObjRecyclingCentre centre in centres)
+		{
+			centre.prefabsToBuild.AddRange(prefabs);
+			centre.prefabWeights.AddRange(new[] { 1, 1 });
+			centre.initialBuildOrder = 1;
+		}
+		Frames(1);
+		Assert.Contains(centres, c => c.Inactive.Single().name == "First(Clone)");
+	}
+
+	[Fact]
+	public void PhysxItemKeepsTheLaunchItsStartUpGives()
+	{
+		PhysicsShootAtTargetOnStartUp shoot = Pooled("Meteors", 1, true).AddComponent<PhysicsShootAtTargetOnStartUp>();
+		shoot.targetLocation = new Vector3(30, 0, 0);
+		shoot.speed = 6;
+		Frames(1);
+		Near(new Vector3(6, 0, 0), RecyclingCentre.CreateNew("Meteors").rigidbody.velocity);
+	}
+
+	[Fact]
 	public void PhysxItemRestsBetweenUsesAndForcedStartNeedsNoPool()
 	{
 		Pooled("Balls", 1, true);
