@@ -37,7 +37,7 @@ static class Program
 	static RootSpreader MakePlanet()
 	{
 		GameObject root = Pool<PlantRootMeshed>("RC_PlantBudRootsMeshed");
-		PlantBranchInstantiator branches = root.AddComponent<PlantBranchInstantiator>();
+		PlantBranchInstantiator branches = Child<PlantBranchInstantiator>(root.transform, "Branches");
 		branches.material = new Material();
 		root.GetComponent<PlantRootMeshed>().plantBranchInstantiator = branches;
 		PlantBudLeaf leaf = Pool<PlantBudLeaf>("RC_PlantLeaf_01_Maple").GetComponent<PlantBudLeaf>();

@@ -6,11 +6,12 @@ using UnityEngine;
 public static class MathHelpers
 {
 	/// <summary>
-	/// Wraps a value into 0 to 1, so 1.1 gives 0.1 and -0.25 gives 0.75.
+	/// Wraps a value into 0 to 1, so 1.1 gives 0.1 and -0.25 gives 0.75; a value within 0 to 1, 1
+	/// included, stays as it is.
 	/// </summary>
 	public static float Wrap01(float value)
 	{
-		return value - Mathf.Floor(value);
+		return value >= 0f && value <= 1f ? value : value - Mathf.Floor(value);
 	}
 
 	/// <summary>

@@ -109,9 +109,7 @@ public static class PlantBudStem {
 			switch(myRoot.ThePlantProperties.offshootAngleType)
 			{
 			case OffshootAngleType.OppositeCurve:
-				// eulerAngles.z lies in 0..360, so its sign is almost always positive and this
-				// picks the same side unless z is exactly zero.
-				offshootAngle = -Mathf.Sign(nodeToExtend.RotationRate.eulerAngles.z) * myRoot.ThePlantProperties.angleDeviationOffshootMin;
+				offshootAngle = -Mathf.Sign(Mathf.DeltaAngle(0f, nodeToExtend.RotationRate.eulerAngles.z)) * myRoot.ThePlantProperties.angleDeviationOffshootMin;
 				break;
 			case OffshootAngleType.RandomChoice:
 				offshootAngle = Mathf.Sign(Random.value - 0.5f) * myRoot.ThePlantProperties.angleDeviationOffshootMin;
@@ -195,7 +193,7 @@ public static class PlantBudStem {
                 float offshootAngle = 0f;
                 switch (myRoot.ThePlantProperties.offshootAngleType) {
                     case OffshootAngleType.OppositeCurve:
-                        offshootAngle = -Mathf.Sign(lastNode.RotationRate.eulerAngles.z) * myRoot.ThePlantProperties.angleDeviationOffshootMin;
+                        offshootAngle = -Mathf.Sign(Mathf.DeltaAngle(0f, lastNode.RotationRate.eulerAngles.z)) * myRoot.ThePlantProperties.angleDeviationOffshootMin;
                         break;
                     case OffshootAngleType.RandomChoice:
                         offshootAngle = Mathf.Sign(Random.value - 0.5f) * myRoot.ThePlantProperties.angleDeviationOffshootMin;

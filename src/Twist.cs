@@ -42,6 +42,10 @@ public class Twist : MeshMaker
             Triangles[i] = source.Triangles[i];
         }
 
+        UVs1 = (Vector2[])source.UVs1.Clone();
+        UVs2 = (Vector2[])source.UVs2.Clone();
+        MyColours = (Color[])source.MyColours.Clone();
+
 
     }
 }

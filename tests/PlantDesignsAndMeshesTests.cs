@@ -278,6 +278,16 @@ public class PlantDesignsAndMeshesTests : PlantSceneTest
 	}
 
 	[Fact]
+	public void TwistCanBeFollowedInAMeshChain()
+	{
+		Rings ring = new Rings(4, 1f, 1f, 1);
+		TranslateMesh moved = new TranslateMesh(Vector3.up, new Twist(ring, 30f, Vector3.back));
+		moved.PrepMeshData();
+		Assert.Equal(ring.UVs1, moved.UVs1);
+		Assert.Equal(ring.MyColours, moved.MyColours);
+	}
+
+	[Fact]
 	public void QuillsSpreadRoundTheCircleEachTurnedScaledColouredAndMovedOut()
 	{
 		Color[] choices = { Color.red, Color.blue };

@@ -39,7 +39,7 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 	{
 		LayerMask.DefineLayer("Flowers", 9);
 		GameObject root = Prefab<PlantRootMeshed>(Roots, roots);
-		PlantBranchInstantiator branches = root.AddComponent<PlantBranchInstantiator>();
+		PlantBranchInstantiator branches = Add<PlantBranchInstantiator>("Branches", root.transform);
 		branches.material = stemMaterial = new Material { name = "Stem" };
 		root.GetComponent<PlantRootMeshed>().plantBranchInstantiator = branches;
 
@@ -92,9 +92,9 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 		return scaler.GetComponent<tk2dSprite>();
 	}
 
-	static int BranchObjects(Component root)
+	static int BranchObjects(PlantRootMeshed root)
 	{
-		return root.transform.Cast<Transform>().Count(t => t.name.StartsWith("Branch Instance"));
+		return root.plantBranchInstantiator.transform.Cast<Transform>().Count(t => t.name.StartsWith("Branch Instance"));
 	}
 
 	static void Near(Vector3 expected, Vector3 actual, float within = 1e-3f)
@@ -116,7 +116,7 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 
 		Assert.Equal(4, PlanetStatus.PlantRoots.Count);
 		Assert.Equal(4 * 5, Active(Leaves));
-		foreach (PlantRoot root in PlanetStatus.PlantRoots)
+		foreach (PlantRootMeshed root in PlanetStatus.PlantRoots)
 		{
 			Assert.Same(PlantDatabase.PropertiesByName["Basic"], root.ThePlantProperties);
 			Assert.Same(spreader.transform, root.transform.parent);
@@ -124,8 +124,8 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 			Assert.Equal(2f, outward.magnitude, 3);
 			Assert.True(Vector3.Dot(root.transform.up, new Vector3(outward.x, outward.y, 0).normalized) > 0.999f);
 			Assert.Equal(Mathf.Min(2, root.AllStemsFlattened.Count), root.ActiveFlowers.Count);
-			Assert.Equal(Vertices(root), root.GetComponent<MeshFilter>().mesh.vertexCount);
-			Assert.InRange(root.transform.localScale.x, 0.03f, 0.15f);
+			Assert.Equal(Vertices(root), root.plantBranchInstantiator.GetComponent<MeshFilter>().mesh.vertexCount);
+			Assert.InRange(root.plantBranchInstantiator.transform.localScale.x, 0.03f, 0.15f);
 		}
 	}
 
@@ -167,11 +167,11 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 		Assert.False(root.plantBranchInstantiator.IsInstantiated);
 		Frames(1);
 		Assert.True(root.plantBranchInstantiator.IsInstantiated);
-		MeshFilter filter = root.GetComponent<MeshFilter>();
+		MeshFilter filter = root.plantBranchInstantiator.GetComponent<MeshFilter>();
 		Assert.Equal(Vertices(root), filter.mesh.vertexCount);
 		Assert.All(filter.mesh.colors, c => Assert.Equal(basic.colourStemThick, c));
 		Assert.Equal(root.AllStemsFlattened.Count, BranchObjects(root));
-		Material copy = root.renderer.material;
+		Material copy = root.plantBranchInstantiator.renderer.material;
 		Assert.NotSame(stemMaterial, copy);
 
 		root.MyRecycleableItem.ShutDownRecycleable();
@@ -185,8 +185,8 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 		Assert.Equal(0, Active(Leaves) + Active(Flowers));
 		Assert.Same(root, Grow(basic, 7));
 		Frames(2);
-		Assert.Single(root.GetComponents<MeshFilter>());
-		Assert.Same(copy, root.renderer.material);
+		Assert.Single(root.plantBranchInstantiator.GetComponents<MeshFilter>());
+		Assert.Same(copy, root.plantBranchInstantiator.renderer.material);
 		Assert.Equal(root.AllStemsFlattened.Count, BranchObjects(root));
 		Assert.Equal(Vertices(root), filter.mesh.vertexCount);
 	}
@@ -205,8 +205,8 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 		root.RefreshNonAnimated();
 		root.RefreshNonAnimated();
 
-		Near(Vector3.one * 0.85f, root.transform.localScale);
-		Material material = root.renderer.material;
+		Near(Vector3.one * 0.85f, root.plantBranchInstantiator.transform.localScale);
+		Material material = root.plantBranchInstantiator.renderer.material;
 		Assert.Equal(0.25f, material.GetFloat("_Health"));
 		float leafScale = 2 * Mathf.Log(Mathf.Lerp(1, 2.71828f, Mathf.InverseLerp(leaf.LifeStart, 1, 0.85f)));
 		Near(Vector3.one * leafScale, Sprite(leaf.leafSprites[0]).scale);
@@ -262,7 +262,7 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 		Assert.InRange(calls, 40, 41);
 		Near(root.EatLocation, root.transform.position);
 		Assert.Equal(70f, root.transform.eulerAngles.z, 2);
-		Assert.True(root.transform.localScale.x < 0.2f);
+		Assert.True(root.plantBranchInstantiator.transform.localScale.x < 0.2f);
 
 		root.IsBeingEaten = false;
 		root.IsBeingUpchucked = true;
@@ -271,7 +271,7 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 		Assert.InRange(calls, 40, 41);
 		Near(new Vector3(0, 3, 0), root.transform.position);
 		Assert.Equal(10f, root.transform.eulerAngles.z, 2);
-		Assert.True(root.transform.localScale.x > 0.8f);
+		Assert.True(root.plantBranchInstantiator.transform.localScale.x > 0.8f);
 	}
 
 	[Fact]
@@ -318,6 +318,44 @@ public class PlantsOnThePlanetTests : PlantSceneTest
 		PlantRoot second = RecyclingCentre.FindRecyclingCentre(Roots).Active.Single().GetComponent<PlantRoot>();
 		Assert.NotSame(sample, second);
 		Assert.False(sample.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void LeavesAndFlowersSitOnTheStemAsItGrows()
+	{
+		Pools();
+		Frames(1);
+		PlantRootMeshed root = Grow(new PlantProperties { ChanceOfShoot = new[] { 0f }, MaxBudDepth = 10, twistAmount = 0, maxFlowers = 1 }, 1);
+		Frames(1);
+		root.TargetPlantScale = 0.5f;
+		root.RefreshNonAnimated();
+		Near(root.plantBranchInstantiator.transform.TransformPoint(root.MyStem.Nodes.Last().Position), root.ActiveFlowers[0].transform.position);
+	}
+
+	[Fact]
+	public void WhiteDesignGrowsWhiteLeaves()
+	{
+		Pools();
+		Frames(1);
+		PlantRootMeshed root = Grow(PlantDatabase.PropertiesByName["Basic"], 8);
+		Assert.Equal(Color.white, Sprite(root.GetComponentInChildren<PlantBudLeaf>().leafSprites[0]).color);
+	}
+
+	[Fact]
+	public void OppositeCurveOffshootsTurnAgainstTheCurl()
+	{
+		Pools();
+		Frames(1);
+		PlantProperties design = new PlantProperties { offshootAngleType = OffshootAngleType.OppositeCurve, ChanceOfShoot = new[] { 1f }, OffshootAccumMin = 0.5f, OffshootAccumMax = 0.5f, MaxBudOrder = 1, MaxBudDepth = 6 };
+		for (int seed = 1; seed <= 12; seed++)
+		{
+			design.BuildRoutineVersion = 1 + seed / 7;
+			PlantStem stem = Grow(design, seed).MyStem;
+			Assert.Contains(stem.Nodes, n => n.SubStems.Count > 0);
+			float curl = Mathf.DeltaAngle(0, stem.Nodes[0].RotationRate.eulerAngles.z);
+			foreach (PlantStemNode node in stem.Nodes.Where(n => n.SubStems.Count > 0))
+				Assert.NotEqual(Mathf.Sign(curl), Mathf.Sign(Mathf.DeltaAngle(node.Rotation.eulerAngles.z, node.SubStems[0].Nodes[0].Rotation.eulerAngles.z)));
+		}
 	}
 
 	// Job 10, planet status
