@@ -22,6 +22,7 @@ public class BorrowFromTransform : DependentMonoBehaviour {
     private Transform myTransform;
 
     private void Start() {
+        base.Start();
         myTransform = transform;
     }
 

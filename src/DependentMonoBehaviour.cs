@@ -33,7 +33,7 @@ public abstract class DependentMonoBehaviour : MonoBehaviour {
     /// </summary>
     private float lastFrameIndex;
 
-    void Start() {
+    protected void Start() {
         foreach (DependentMonoBehaviour d in dependents) {
             // Keyed by GameObject name. Two dependents with the same name make Add throw, and so
             // does a null entry.

@@ -13,6 +13,7 @@ public class FaceVectorUsing2Positions : DependentMonoBehaviour {
     public Vector3 up = Vector3.up;
 
     private void Start() {
+        base.Start();
         myTransform = transform;
     }
 

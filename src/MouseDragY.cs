@@ -67,6 +67,7 @@ public class MouseDragY : MonoBehaviour {
 		}
 		else if (Input.GetMouseButton(0)) {
 			mouseDeltaTotal += Input.mousePosition.y - mousePosY;
+			mouseDeltaTotal = Mathf.Clamp(mouseDeltaTotal, minRotScreen, maxRotScreen);
 			mousePosY = Input.mousePosition.y;
 			// Same as MouseDragX but also divided by aspect. With the values above, 1422 pixels
 			// maps back to 80 degrees.

@@ -10,6 +10,7 @@ public class PositionAverage : DependentMonoBehaviour {
     private Transform myTransform;
 
     private void Start() {
+        base.Start();
         myTransform = transform;
     }
 

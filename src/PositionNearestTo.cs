@@ -12,6 +12,7 @@ public class PositionNearestTo : DependentMonoBehaviour {
     private Transform myTransform;
 
     private void Start() {
+        base.Start();
         myTransform = transform;
     }
 

@@ -59,6 +59,7 @@ public class TargettableRigidBomb : MonoBehaviour {
 					customGravity.force = (minGravity - normalGravity) * gravReductionFactor + normalGravity;
 				} else {
 					gravReductionFactor = 0;
+					customGravity.force = normalGravity;
 				}
 				planerBlackHole.targetPosition = targetLoc;
 			} else {

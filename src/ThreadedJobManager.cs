@@ -65,6 +65,8 @@ public class ThreadedJobManager : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
+        if (myThreadedJobManager == null)
+            myThreadedJobManager = this;
         // One worker thread per manager; jobs run one at a time, in queue order.
         myThread = new Thread(DoThread);
         myThread.Priority = myPriority;

@@ -244,6 +244,19 @@ public class EffectsJobsCameraTests : SceneTest
 		Assert.Equal(6, entries.Count);
 	}
 
+	[Fact]
+	public void APlacedManagerRunsTheJobsWithItsSettings()
+	{
+		Add<ThreadedJobManager>("Placed").isBackground = true;
+		Recorder job = new Recorder("A", new List<string>(), 0);
+		Frames(1);
+		job.StartJob();
+		Frames(1);
+		Assert.True(WaitFor(() => job.Worker != null));
+		Assert.True(job.Worker.IsBackground);
+		Host.EndRun();
+	}
+
 	// ---- Job 18: device camera ----
 
 	static WebCamera MakeWebCamera(string name, out Renderer plane)

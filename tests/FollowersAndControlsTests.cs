@@ -67,6 +67,7 @@ public class FollowersAndControlsTests : SceneTest
 		Near(new Vector3(3, 0, 10).normalized, face.transform.forward);
 		Deg(Mathf.Atan2(3, 10) * Mathf.Rad2Deg, mirror.transform.eulerAngles.y);
 		Assert.Empty(Host.Exceptions);
+		Assert.Same(mid, face.GetChild("Mid"));
 	}
 
 	[Fact]
@@ -237,6 +238,24 @@ public class FollowersAndControlsTests : SceneTest
 		Input.SetKey(KeyCode.Escape, false);
 		Assert.Equal(1, Host.Run(10, 1f / 60f));
 		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void MouseDragYKeepsWithinItsLimits()
+	{
+		MouseDragY pitch = Add<MouseDragY>("Pitch");
+		pitch.myCamera = Add<Camera>("Camera");
+		pitch.maxRot = 45;
+		pitch.minRot = -30;
+		Frames(1);
+		Input.SetMouseButton(0, true);
+		Frames(1);
+		Input.mousePosition = new Vector3(0, 2 * pitch.maxRotScreen, 0);
+		Frames(120);
+		Deg(45, pitch.transform.localEulerAngles.x, 0.1f);
+		Input.mousePosition = new Vector3(0, -4 * pitch.maxRotScreen, 0);
+		Frames(120);
+		Deg(-30, pitch.transform.localEulerAngles.x, 0.1f);
 	}
 
 	[Fact]

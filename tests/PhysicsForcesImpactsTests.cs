@@ -353,6 +353,9 @@ public class PhysicsForcesImpactsTests : SceneTest
 		Steps(20);
 		Assert.Equal(new Vector3(0, -1.5f, 0), gravity.force);
 		Assert.True(body.velocity.x > 3f);
+		bomb.targetLoc = body.transform.position + Vector3.up;
+		Steps(1);
+		Assert.Equal(new Vector3(0, -3, 0), gravity.force);
 
 		Hit(bomb, Vector3.one, Vector3.right);
 		Assert.Equal(TargettableRigidBombState.FlightDown, bomb.state);
