@@ -54,13 +54,12 @@ public class TargettableRigidBomb : MonoBehaviour {
 					if (gravReductionFactor > 1) {
 						gravReductionFactor = 1;
 					}
-					// Factor 0 keeps normalGravity and 1 gives minGravity; e.g. 0.5 gives -2.25 in
-					// y.
-					customGravity.force = (minGravity - normalGravity) * gravReductionFactor + normalGravity;
 				} else {
 					gravReductionFactor = 0;
-					customGravity.force = normalGravity;
 				}
+				// Factor 0 keeps normalGravity and 1 gives minGravity; e.g. 0.5 gives -2.25 in
+				// y.
+				customGravity.force = (minGravity - normalGravity) * gravReductionFactor + normalGravity;
 				planerBlackHole.targetPosition = targetLoc;
 			} else {
 				gravReductionFactor = 0;

@@ -46,6 +46,5 @@ public class Twist : MeshMaker
         UVs2 = (Vector2[])source.UVs2.Clone();
         MyColours = (Color[])source.MyColours.Clone();
 
-
     }
 }
