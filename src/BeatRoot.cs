@@ -22,10 +22,8 @@ public abstract class BeatRoot : Performance
 	public override void Init(Dictionary<string, Entity> actors)
 	{
 		base.Init(actors);
-		// Heaps the beat and then engages it straight away, without waiting for the engage
-		// condition.
+		// Heaps the beat, where it waits for its engage condition.
 		Lump.AddBeatToHeap(this);
-		Engage();
 	}
 
 	public override float LumpUpdate(float timePassed)

@@ -23,7 +23,7 @@ public class PerformanceManager
 
 	public void AddPerformance(Performance performance, Dictionary<string, Entity> actors)
 	{
-		// Init runs before the performance is listed; a beat's Init heaps and engages it.
+		// Init runs before the performance is listed; a beat's Init heaps it.
 		performance.Init(actors);
 		_currentPerformances.Add(performance);
 		Lump.PerformanceLog("Performance added: " + performance);

@@ -28,14 +28,13 @@ public class RecordsLibrary
     }
 
     /// <summary>
-    /// Lookups create missing records and libraries set to 0, so this returns true and adds the
-    /// record as a side effect.
+    /// Looks without creating, so a record never set is not there.
     /// </summary>
     static public bool GlobalContains(string record)
     {
         try
         {
-            globalRecord.LookUp(record);
+            globalRecord.LookUp(record, false);
             return true;
         }
         catch (RecordNotFoundException rnfe)
@@ -70,7 +69,7 @@ public class RecordsLibrary
     {
         try
         {
-            LookUp(record);
+            LookUp(record, false);
             return true;
         }
         catch (RecordNotFoundException rnfe)
@@ -103,10 +102,10 @@ public class RecordsLibrary
         }
     }
 
-    protected int LookUp(string lookUpString)
+    protected int LookUp(string lookUpString, bool create = true)
     {
         string record;
-        RecordsLibrary rl = LookUpLib(lookUpString, out record);
+        RecordsLibrary rl = LookUpLib(lookUpString, out record, create);
         return rl.LookUpRecord(record);
     }
 
@@ -117,9 +116,9 @@ public class RecordsLibrary
 
     /// <summary>
     /// Creates any missing child library and missing final record (set to 0) on the way, so reading
-    /// a path also writes it.
+    /// a path also writes it; without create, a missing one throws RecordNotFoundException.
     /// </summary>
-    protected RecordsLibrary LookUpLib(string lookUpString, out string recordByItself)
+    protected RecordsLibrary LookUpLib(string lookUpString, out string recordByItself, bool create = true)
     {
         if (lookUpString.Contains('/'))
         {
@@ -131,7 +130,7 @@ public class RecordsLibrary
             {
                 try
                 {
-                    var libThatsIt = _childLibs[thisLibName].LookUpLib(restRead, out recordByItself);
+                    var libThatsIt = _childLibs[thisLibName].LookUpLib(restRead, out recordByItself, create);
                     return libThatsIt;
                 }
                 catch (RecordNotFoundException rnfe)
@@ -143,6 +142,8 @@ public class RecordsLibrary
             }
             else
             {
+                if (!create)
+                    throw new RecordNotFoundException(thisLibName + " not found");
                 _childLibs.Add(thisLibName, new RecordsLibrary());
                 var libThatsIt = _childLibs[thisLibName].LookUpLib(restRead, out recordByItself);
                 return libThatsIt;
@@ -158,6 +159,8 @@ public class RecordsLibrary
             }
             else
             {
+                if (!create)
+                    throw new RecordNotFoundException(lookUpString + " not found");
                 _records.Add(lookUpString, 0);
                 recordByItself = lookUpString;
                 return this;

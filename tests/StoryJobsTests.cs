@@ -394,5 +394,7 @@ public class StoryJobsTests : SceneTest
 		RecordsLibrary.GlobalSet("sj/minus", -1);
 		Assert.True(two.records.ValueOfBool("mood"));
 		Assert.False(one.records.ValueOfBool("two") || RecordsLibrary.GlobalValueOfBool("sj/minus"));
+		Assert.True(one.records.Contains("mood/happy") && RecordsLibrary.GlobalContains("sj/minus"));
+		Assert.False(one.records.Contains("mood/sad") || one.records.Contains("calm/sad") || RecordsLibrary.GlobalContains("sj/unheard"));
 	}
 }
