@@ -80,6 +80,12 @@ public class ThreadedJobManager : MonoBehaviour
         shouldStop = true;
     }
 
+    void OnDestroy()
+    {
+        // A destroyed manager's thread stops too, or each new manager would add another.
+        shouldStop = true;
+    }
+
     void DoThread()
     {
         // Polls the queue, sleeping 1 ms when empty so the idle loop does not spin at full speed.

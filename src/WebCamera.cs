@@ -153,7 +153,8 @@ public class WebCamera : MonoBehaviour {
 	}
 	
 	void OnApplicationFocus(bool focus) {
-		if (focus) {
+		// A texture still playing is kept; a new one would leave it holding the device.
+		if (focus && (theCameraTexture == null || !theCameraTexture.isPlaying)) {
 			StartCoroutine("EnableCamera");
 		}
 	}
@@ -217,6 +218,9 @@ public class WebCamera : MonoBehaviour {
 			yield return Application.RequestUserAuthorization(UserAuthorization.WebCam);
 			if (Application.HasUserAuthorization(UserAuthorization.WebCam)) {
 				theCameraTexture.Play();
+				// Until its first frame arrives the texture reports a 16x16 placeholder size.
+				while (theCameraTexture.width <= 16)
+					yield return null;
 				Debug.Log("Camera started. (" + theCameraTexture.deviceName +
 					", " + theCameraTexture.width + "x" + theCameraTexture.height +
 					", filter: " + theCameraTexture.filterMode +

@@ -247,13 +247,17 @@ public class EffectsJobsCameraTests : SceneTest
 	[Fact]
 	public void APlacedManagerRunsTheJobsWithItsSettings()
 	{
-		Add<ThreadedJobManager>("Placed").isBackground = true;
+		ThreadedJobManager placed = Add<ThreadedJobManager>("Placed");
+		placed.isBackground = true;
 		Recorder job = new Recorder("A", new List<string>(), 0);
 		Frames(1);
 		job.StartJob();
 		Frames(1);
 		Assert.True(WaitFor(() => job.Worker != null));
 		Assert.True(job.Worker.IsBackground);
+		UnityEngine.Object.Destroy(placed.gameObject);
+		Frames(1);
+		Assert.True(job.Worker.Join(2000));
 		Host.EndRun();
 	}
 
@@ -285,7 +289,7 @@ public class EffectsJobsCameraTests : SceneTest
 		webCamera.showDebug = true;
 		UseImmersiveMode immersive = Add<UseImmersiveMode>("Immersive");
 
-		Frames(3);
+		Frames(4);
 		WebCamTexture feed = WebCamera.theCameraTexture;
 		Assert.Equal(DeviceCameraState.CameraStarted, WebCamera.state);
 		Assert.Equal("Rear", feed.deviceName);
@@ -294,6 +298,9 @@ public class EffectsJobsCameraTests : SceneTest
 		Assert.Equal(new Vector3(0, 0, 500), plane.transform.localPosition);
 		Assert.Contains("Size: 640x480; proportion: 1.333", string.Join("|", GUI.labels));
 		Assert.True(ImmersiveMode.IsFullScreen);
+		webCamera.SendMessage("OnApplicationFocus", true);
+		Frames(1);
+		Assert.Same(feed, WebCamera.theCameraTexture);
 		// The view's half height at depth 500; the plane mesh is 10 units across.
 		float half = Mathf.Tan(30 * Mathf.Deg2Rad) * 500;
 		// A 16:9 screen is wider than the 4:3 feed: the width is filled, the image mirrored.
@@ -337,7 +344,7 @@ public class EffectsJobsCameraTests : SceneTest
 		Application.GrantUserAuthorization(UserAuthorization.WebCam, true);
 		MakeWebCamera("First", out plane);
 		MakeWebCamera("Second", out otherPlane).mirror = false;
-		Frames(3);
+		Frames(4);
 		Assert.Equal("Front", WebCamera.theCameraTexture.deviceName);
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(Log.Substring(logged), "Camera found: Front"));
 		Assert.Same(WebCamera.theCameraTexture, otherPlane.material.mainTexture);

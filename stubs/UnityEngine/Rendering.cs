@@ -250,8 +250,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A camera feed that never shows a picture. Before it plays it reports 16x16, as Unity does; once
-	/// playing, the size its device delivers if the host gave one, else the requested size.
+	/// A camera feed that never shows a picture. Until its first frame, in the frame after Play, it
+	/// reports 16x16, as Unity does; then the size its device delivers if the host gave one, else the
+	/// requested size.
 	/// </summary>
 	public class WebCamTexture : Texture
 	{
@@ -260,6 +261,7 @@ namespace UnityEngine
 		int requestedWidth;
 		int requestedHeight;
 		bool playing;
+		int playedAt;
 
 		static WebCamTexture()
 		{
@@ -299,6 +301,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			playing = true;
+			playedAt = Time.frameCount;
 		}
 
 		public void Stop()
@@ -308,12 +311,12 @@ namespace UnityEngine
 
 		public override int width
 		{
-			get { return playing ? Delivered(true) : 16; }
+			get { return playing && Time.frameCount > playedAt ? Delivered(true) : 16; }
 		}
 
 		public override int height
 		{
-			get { return playing ? Delivered(false) : 16; }
+			get { return playing && Time.frameCount > playedAt ? Delivered(false) : 16; }
 		}
 
 		int Delivered(bool wide)
