@@ -17,16 +17,15 @@ public class FlightAxisTarget : MonoBehaviour {
 		float currentAngle;
 		Vector3 axis;
 		float relativeAngularVelocityInDegrees;
-		// Angular velocity is in radians per second despite the variable name.
 		Vector3 localAngularVelocity = myTransform.InverseTransformDirection(myRigidBody.angularVelocity);
 		if (flightAxis == FlightAxis.Roll) {
 			currentAngle = myTransform.localEulerAngles.z;
 			axis = Vector3.forward;
-			relativeAngularVelocityInDegrees = localAngularVelocity.z;
+			relativeAngularVelocityInDegrees = localAngularVelocity.z * Mathf.Rad2Deg;
 		} else if (flightAxis == FlightAxis.Pitch) {
 			currentAngle = myTransform.localEulerAngles.x;
 			axis = Vector3.right;
-			relativeAngularVelocityInDegrees = localAngularVelocity.x;
+			relativeAngularVelocityInDegrees = localAngularVelocity.x * Mathf.Rad2Deg;
 		} else {
 			// Other axes are left alone.
 			return;
@@ -34,8 +33,8 @@ public class FlightAxisTarget : MonoBehaviour {
 		float stupidReferenceVariable = relativeAngularVelocityInDegrees;
 		// Only the updated velocity is used; the returned angle is discarded.
 		float targetAngle = Mathf.SmoothDampAngle (currentAngle, desiredAngle, ref stupidReferenceVariable, smoothTime);
-		// The velocity change is applied at once about the local axis.
-		myRigidBody.AddRelativeTorque(axis * Mathf.DeltaAngle(relativeAngularVelocityInDegrees, stupidReferenceVariable), 
+		// The velocity change is applied at once about the local axis, in radians per second.
+		myRigidBody.AddRelativeTorque(axis * (stupidReferenceVariable - relativeAngularVelocityInDegrees) * Mathf.Deg2Rad, 
 		                          ForceMode.VelocityChange);
 	}
 }

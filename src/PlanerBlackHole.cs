@@ -53,12 +53,11 @@ public class PlanerBlackHole : MonoBehaviour {
 			bodySuckedIntoHole.AddForce(applicationForce, ForceMode.VelocityChange);
 		} else if (blackHoleType == BlackHoleType.Constant) {
 			applicationForce = applicationForce.normalized * strength;
-			// The cosine of the angle towards the target, not a speed, so it lies in -1..1.
+			// The speed towards the target; force is added only below maxVelocity.
 			float speedTowardsTargetPosition = 
 				(bodySuckedIntoHole.velocity.magnitude == 0) ? 
 					0 : 
-					Vector3.Dot(bodySuckedIntoHole.velocity, applicationForce.normalized) / bodySuckedIntoHole.velocity.magnitude;
-			// With maxVelocity above 1 this is always true.
+					Vector3.Dot(bodySuckedIntoHole.velocity, applicationForce.normalized);
 			if (speedTowardsTargetPosition < maxVelocity) {
 				bodySuckedIntoHole.AddForce(applicationForce);
 			}

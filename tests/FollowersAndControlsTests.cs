@@ -389,7 +389,7 @@ public class FollowersAndControlsTests : SceneTest
 
 			taker.buttonName = "Shoot";
 			Input.SetButton("Shoot", true);
-			Frames(1);
+			Frames(3);
 			Assert.Equal(2, Application.capturedScreenshots.Count);
 			Assert.Empty(Host.Exceptions);
 

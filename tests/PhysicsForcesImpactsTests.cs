@@ -166,6 +166,8 @@ public class PhysicsForcesImpactsTests : SceneTest
 		local.maxVelocity = 100f;
 
 		PlanerBlackHole constant = WorldHole(BlackHoleType.Constant, new Vector3(0, 0, -8), 4f, 2f);
+		PlanerBlackHole fast = WorldHole(BlackHoleType.Constant, new Vector3(0, 0, -8), 4f, 2f);
+		fast.rigidbody.velocity = new Vector3(0, 0, -20);
 		PlanerBlackHole lerp = WorldHole(BlackHoleType.Lerp, new Vector3(6, 0, 0), 4f, 1f);
 		lerp.maxVelocity = 5f;
 		Steps(1);
@@ -173,6 +175,7 @@ public class PhysicsForcesImpactsTests : SceneTest
 		Near(new Vector3(4, 3, 0), capped.rigidbody.velocity);
 		Near(new Vector3(5, 0, 10), local.bodySuckedIntoHole.velocity);
 		Near(new Vector3(0, 0, -4f / 2f * Step), constant.rigidbody.velocity);
+		Near(new Vector3(0, 0, -20), fast.rigidbody.velocity);
 		Steps(150);
 		Near(new Vector3(6, 0, 0), lerp.transform.position, 0.05f);
 	}
@@ -246,7 +249,10 @@ public class PhysicsForcesImpactsTests : SceneTest
 			Assert.Equal(angles[i], roll.desiredAngle);
 		}
 		Input.SetKey(KeyCode.RightArrow, false);
-		Steps(400);
+		Steps(16);
+		// Eased on its way, never past its target.
+		Assert.InRange(Mathf.DeltaAngle(0f, pitch.transform.localEulerAngles.x), -20f, 0f);
+		Steps(384);
 
 		Assert.Equal(0f, Mathf.DeltaAngle(roll.transform.localEulerAngles.z, 35f), 0);
 		Assert.Equal(0f, Mathf.DeltaAngle(pitch.transform.localEulerAngles.x, -20f), 0);

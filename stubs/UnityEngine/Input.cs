@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Input and its device types (KeyCode, Touch, Gyroscope, DeviceOrientation):
-// a plain device the host drives between frames. GetKeyDown/GetKeyUp (and GetMouseButtonDown) are
-// true from the host's change until the end of the next frame (Host.FrameEnded); everything resets on
-// Host.Cleared.
+// a plain device the host drives between frames. GetKeyDown/GetKeyUp (and GetMouseButtonDown,
+// GetButtonDown) are true from the host's change until the end of the next frame (Host.FrameEnded);
+// everything resets on Host.Cleared.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +16,7 @@ namespace UnityEngine
 		static readonly HashSet<int> mouseDown = new HashSet<int>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
+		static readonly HashSet<string> buttonsDown = new HashSet<string>();
 		static readonly Gyroscope _gyro = new Gyroscope();
 		static Touch[] _touches = new Touch[0];
 
@@ -40,6 +41,7 @@ namespace UnityEngine
 			mouseDown.Clear();
 			axes.Clear();
 			buttons.Clear();
+			buttonsDown.Clear();
 			_touches = new Touch[0];
 			mousePosition = Vector3.zero;
 			deviceOrientation = DeviceOrientation.Unknown;
@@ -52,6 +54,7 @@ namespace UnityEngine
 			keysDown.Clear();
 			keysUp.Clear();
 			mouseDown.Clear();
+			buttonsDown.Clear();
 		}
 
 		// ---- Read by the game ----
@@ -97,6 +100,11 @@ namespace UnityEngine
 			return held;
 		}
 
+		public static bool GetButtonDown(string buttonName)
+		{
+			return GetButton(buttonName) && buttonsDown.Contains(buttonName);
+		}
+
 		public static int touchCount
 		{
 			get { return _touches.Length; }
@@ -140,6 +148,9 @@ namespace UnityEngine
 		/// <summary>Defines the named button (so GetButton knows it) and holds or releases it.</summary>
 		public static void SetButton(string buttonName, bool held)
 		{
+			bool was;
+			if (held && !(buttons.TryGetValue(buttonName, out was) && was))
+				buttonsDown.Add(buttonName);
 			buttons[buttonName] = held;
 		}
 
