@@ -193,6 +193,7 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
 		{
 			Destroy(branchGOs[i]);
 		}
+		Destroy(meshFilter.mesh);
 		meshFilter.mesh = null;
 		IsPrepped  =false;
 		IsInstantiated= false;

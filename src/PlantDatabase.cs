@@ -85,13 +85,13 @@ public static class PlantDatabase
                 {
                     try
                     {
-                        FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read);
-                        StreamReader sr = new StreamReader(fs);
+                        using FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read);
+                        using StreamReader sr = new StreamReader(fs);
                         PlantProperties pp = serializer.Deserialize(sr) as PlantProperties;
                         sr.Close();
                         fs.Close();
-                        // A custom plant with an already used guid throws; only IOException is
-                        // caught, so this or malformed XML stops loading and isLoaded stays false.
+                        // A custom plant with an already used guid throws, as does malformed XML;
+                        // either file is skipped with a warning and the others still load.
                         propertiesByGuid.Add(pp.guid, pp);
                         // Bundled plants win name clashes; a custom plant with the same name is
                         // reachable only by guid.
@@ -99,7 +99,7 @@ public static class PlantDatabase
                             propertiesByName.Add(pp.plantName, pp);
                         }
                     }
-                    catch (IOException e)
+                    catch (Exception e)
                     {
                         Debug.LogWarning("Failed load plant property file " + filePath + "\n" + e.ToString());
                     }

@@ -118,8 +118,7 @@ public class PlantProperties
             case PlantBudType.Leaf:
                 return recyclingCentreLeaves;
             case PlantBudType.Root:
-                // Roots share the stem prefab name.
-                return recyclingCentreStems;
+                return recyclingCentreRoots;
             case PlantBudType.StemContinued:
                 return recyclingCentreStems;
             case PlantBudType.StemOffshoot:
@@ -169,8 +168,8 @@ public class PlantProperties
         try
         {
             // FileMode.Create truncates any existing file.
-            FileStream fs = File.Open(filename, FileMode.Create, FileAccess.Write);
-            StreamWriter sw = new StreamWriter(fs);
+            using FileStream fs = File.Open(filename, FileMode.Create, FileAccess.Write);
+            using StreamWriter sw = new StreamWriter(fs);
             serializer.Serialize(sw, this);
             sw.Close();
             fs.Close();

@@ -113,10 +113,14 @@ public class PlantDesignsAndMeshesTests : PlantSceneTest
 		renamed.recyclingCentreLeaves = "RC_Gamma_Leaves";
 		renamed.recyclingCentreStems = "RC_Gamma_Stems";
 		renamed.recyclingCentrePotentialFlowers = "RC_Gamma_Potentials";
+		renamed.recyclingCentreRoots = "RC_Gamma_Roots";
 		renamed.SaveAsCustomPlant();
 		Assert.NotEqual(namesake.guid, renamed.guid);
 		Assert.Equal(new[] { namesake.guid + ".xml", renamed.guid + ".xml" }.OrderBy(n => n),
 			Directory.GetFiles(Path.Combine(temp, "data", "MyPlants")).Select(Path.GetFileName).OrderBy(n => n));
+		// A malformed file and a copy whose guid is in use are skipped.
+		File.WriteAllText(Path.Combine(temp, "data", "MyPlants", "broken.xml"), "<PlantProperties>");
+		File.Copy(Path.Combine(temp, "data", "MyPlants", namesake.guid + ".xml"), Path.Combine(temp, "data", "MyPlants", "copy.xml"));
 
 		Assert.Equal(bundled.guid, PlantDatabase.PropertiesByName["Alpha"].guid);
 		Assert.Equal(bundled.colourLeaf, PlantDatabase.PropertiesByName["Alpha"].colourLeaf);
@@ -132,6 +136,7 @@ public class PlantDesignsAndMeshesTests : PlantSceneTest
 		Assert.Equal("RC_Gamma_Potentials", gamma.ResolveTypeToRCName(PlantBudType.PotentialFlower));
 		Assert.Equal("RC_Gamma_Stems", gamma.ResolveTypeToRCName(PlantBudType.StemContinued));
 		Assert.Equal("RC_Gamma_Stems", gamma.ResolveTypeToRCName(PlantBudType.StemOffshoot));
+		Assert.Equal("RC_Gamma_Roots", gamma.ResolveTypeToRCName(PlantBudType.Root));
 
 		PlantProperties late = PlantProperties.NewPlant();
 		late.plantName = "Late";
