@@ -234,19 +234,19 @@ public class Beat : BeatRoot {
 			Lump.CastingLog("Possible cast found. Size " + _selectedActingCast.Count);
 			
 			// see if we need to bother with the conditions at all
-			bool areAnyEngaged = true;
+			bool allActorsFree = true;
 			for (int a = 0; a < _selectedActingCast.Count; a++) {
 				BeatRoot br = Entity.GetEntityByGuid(_selectedActingCast[a]).BeatEngagedIn;
 				if (br != null) {
 					if (!(br.Completed) && !OwnedAtSomeLevelBy(br)) {
-						areAnyEngaged = false;
+						allActorsFree = false;
 						Lump.CastingLog("Actor " + Entity.GetEntityByGuid(_selectedActingCast[a]) + " is busy in beat " + br);
 					}
 				}
 			}
 			
 			// if the actor is not engaged, we can process the conditions
-			if (areAnyEngaged) {
+			if (allActorsFree) {
 				Lump.CastingLog("Evaluating conditions with this cast.");
 				// Leaves _selectedActingCast and _actingEntitiesByRole at this cast for Engage.
 				GenerateActingEntitiesByRole();

@@ -162,11 +162,11 @@ public class CastingAgent
 					castListToExpand[mainLoop].Add(_potentialActorsByRole[currentRole][i]);
 				}
 
-				foreach (var liddy in castListToExpand)
+				foreach (var castList in castListToExpand)
 				{
 					string s = "Expanded list: ";
-					foreach (var gulid in liddy)
-						s += Entity.GetEntityByGuid(gulid).gameObject.name + ", ";
+					foreach (var actorGuid in castList)
+						s += Entity.GetEntityByGuid(actorGuid).gameObject.name + ", ";
 					Lump.CastingLog(s);
 				}
 

@@ -30,11 +30,11 @@ public class FlightAxisTarget : MonoBehaviour {
 			// Other axes are left alone.
 			return;
 		}
-		float stupidReferenceVariable = relativeAngularVelocityInDegrees;
+		float newAngularVelocityInDegrees = relativeAngularVelocityInDegrees;
 		// Only the updated velocity is used; the returned angle is discarded.
-		float targetAngle = Mathf.SmoothDampAngle (currentAngle, desiredAngle, ref stupidReferenceVariable, smoothTime);
+		Mathf.SmoothDampAngle (currentAngle, desiredAngle, ref newAngularVelocityInDegrees, smoothTime);
 		// The velocity change is applied at once about the local axis, in radians per second.
-		myRigidBody.AddRelativeTorque(axis * (stupidReferenceVariable - relativeAngularVelocityInDegrees) * Mathf.Deg2Rad, 
+		myRigidBody.AddRelativeTorque(axis * (newAngularVelocityInDegrees - relativeAngularVelocityInDegrees) * Mathf.Deg2Rad, 
 		                          ForceMode.VelocityChange);
 	}
 }

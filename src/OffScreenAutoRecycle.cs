@@ -21,14 +21,14 @@ public class OffScreenAutoRecycle : StartUpShutDownBehaviour {
         base.OnStartUp(ri, seed);
 
         // The depth argument assumes the camera looks along the z axis toward the z=0 plane.
-        var _leftBelow = Camera.main.ViewportToWorldPoint(new Vector3(LeftLimit, BelowLimit, -Camera.main.transform.position.z));
-        var _aboveRight = Camera.main.ViewportToWorldPoint(new Vector3(RightLimit, AboveLimit, -Camera.main.transform.position.z));
+        var leftBelow = Camera.main.ViewportToWorldPoint(new Vector3(LeftLimit, BelowLimit, -Camera.main.transform.position.z));
+        var aboveRight = Camera.main.ViewportToWorldPoint(new Vector3(RightLimit, AboveLimit, -Camera.main.transform.position.z));
 
         // The world limits are computed but the check below uses the viewport limits.
-        _belowLimitWorld = _leftBelow.y;
-        _aboveLimitWorld = _aboveRight.y;
-        _rightLimitWorld = _aboveRight.x;
-        _leftLimitWorld = _leftBelow.x;
+        _belowLimitWorld = leftBelow.y;
+        _aboveLimitWorld = aboveRight.y;
+        _rightLimitWorld = aboveRight.x;
+        _leftLimitWorld = leftBelow.x;
     }
 
     /// <summary>

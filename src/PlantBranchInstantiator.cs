@@ -87,7 +87,7 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
 				MyRoot = myRoot;
 				myTransform.localScale = Vector3.one;
 
-				StartCoroutine(InstatiateMeshes());
+				StartCoroutine(InstantiateMeshes());
 		}
 
 	Merge mergedMeshProducer;
@@ -103,7 +103,7 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
 	/// <summary>
 	/// Only one build runs at a time; a second call waits until the first clears IsPreparing.
 	/// </summary>
-	IEnumerator InstatiateMeshes()
+	IEnumerator InstantiateMeshes()
 	{
 		while (IsPreparing){yield return null;}
 		IsPreparing = true;

@@ -5,7 +5,7 @@ public class PlantBudLeaf : PlantBudDetail {
     private float capsuleBaseRadius;
     private float capsuleBaseHeight;
 
-    private ColourHSL leafColourHSB;
+    private ColourHSL leafColourHSL;
     private Color leafColourRGB;
 
     public SpriteRelativeScaler[] leafSprites;
@@ -19,8 +19,8 @@ public class PlantBudLeaf : PlantBudDetail {
 
     private void SetColours() {
         // Only hue is varied per leaf; saturation and lightness ranges are passed as zero.
-        leafColourHSB = new ColourHSL(ThePlantProperties.colourLeaf).Vary(ThePlantProperties.colourLeafHueRange, 0f, 0f);
-        leafColourRGB = leafColourHSB.ToRGB();
+        leafColourHSL = new ColourHSL(ThePlantProperties.colourLeaf).Vary(ThePlantProperties.colourLeafHueRange, 0f, 0f);
+        leafColourRGB = leafColourHSL.ToRGB();
 
         for (int i = 0; i < leafSprites.Length; i++) {
             leafSprites[i].SetColour(leafColourRGB);

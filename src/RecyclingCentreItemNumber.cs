@@ -14,31 +14,31 @@ public class RecyclingCentreItemNumber : Condition {
     protected override bool InternalEvaluate(Dictionary<string, Entity> actors) {
 
         // Determine if there are any of them first...
-        int _number = 0;
+        int number = 0;
 
         // An unknown centre name leaves the count at zero, so Equal 0 or LessThan tests still
         // pass.
-        RecyclingCentre _rc = RecyclingCentre.FindRecyclingCentre(recyclingCentreName);
+        RecyclingCentre recyclingCentre = RecyclingCentre.FindRecyclingCentre(recyclingCentreName);
 
-        if (_rc != null) {
+        if (recyclingCentre != null) {
             if (countActive) {
-                _number = _rc.NumberActive;
+                number = recyclingCentre.NumberActive;
             } else {
-                _number = _rc.NumberInactive;
+                number = recyclingCentre.NumberInactive;
             }
         }
 
         switch (EvaluationType) {
             case IntEvalType.Equal:
-                return _number == itemNumber;
+                return number == itemNumber;
             case IntEvalType.GreaterThan:
-                return _number > itemNumber;
+                return number > itemNumber;
             case IntEvalType.LessThan:
-                return _number < itemNumber;
+                return number < itemNumber;
             case IntEvalType.GreaterThanOrEqual:
-                return _number >= itemNumber;
+                return number >= itemNumber;
             case IntEvalType.LessThanOrEqual:
-                return _number <= itemNumber;
+                return number <= itemNumber;
             // An unhandled evaluation type always fails the condition.
             default:
                 return false;

@@ -41,16 +41,14 @@ public class TargettableRigidBomb : MonoBehaviour {
 		}
 		if (state == TargettableRigidBombState.FlightUp || state == TargettableRigidBombState.FlightDown) {
 			if (targetOn) {
-				Vector3 relativeDirectionByOffGroundHeightAndCurrentHeightOffGroundVelocity;
-
-				relativeDirectionByOffGroundHeightAndCurrentHeightOffGroundVelocity = targetLoc - myTransform.position;
+				Vector3 offsetToTarget = targetLoc - myTransform.position;
 				// Positive when the bomb is above the target point.
-				float distanceOffGround = -relativeDirectionByOffGroundHeightAndCurrentHeightOffGroundVelocity.y;
-				relativeDirectionByOffGroundHeightAndCurrentHeightOffGroundVelocity.y = 0;
+				float distanceOffGround = -offsetToTarget.y;
+				offsetToTarget.y = 0;
 
 				if (distanceOffGround > 0) {
 					gravReductionFactor =
-						gravReductionSensitivity * relativeDirectionByOffGroundHeightAndCurrentHeightOffGroundVelocity.magnitude / distanceOffGround;
+						gravReductionSensitivity * offsetToTarget.magnitude / distanceOffGround;
 					if (gravReductionFactor > 1) {
 						gravReductionFactor = 1;
 					}

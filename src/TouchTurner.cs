@@ -45,17 +45,17 @@ public class TouchTurner : MonoBehaviour {
 		if (tapping && activeLastFrame) {			
 			// Drags near the centre turn little: grip is 0 within gripMin of the centre and full
 			// beyond gripMax, e.g. 0.15 with defaults gives half.
-			float oscaleness = Mathf.InverseLerp(gripMin, gripMax, (newViewPosition - midView).magnitude);
+			float grip = Mathf.InverseLerp(gripMin, gripMax, (newViewPosition - midView).magnitude);
 			// Angle swept round the centre between last and current pointer, brought into
 			// -180..180 so crossing 0/360 does not spin.
 			Quaternion rotAmount = Quaternion.FromToRotation((newViewPosition - midView), (lastViewPosition - midView));
-			targetRot += oscaleness * MathHelpers.AngleForceToPlusMinus180(rotAmount.eulerAngles.z);
+			targetRot += grip * MathHelpers.AngleForceToPlusMinus180(rotAmount.eulerAngles.z);
 		}
 		
 		// A zero-length direction can make the rotation NaN; both angles are reset so the
 		// transform never gets NaN.
 		if (float.IsNaN(targetRot)) {
-			targetRot = 00f; // Quick reset.
+			targetRot = 0f; // Quick reset.
 		}
 		
 		
@@ -69,7 +69,7 @@ public class TouchTurner : MonoBehaviour {
 		actualRot = Mathf.Lerp(actualRot, targetRot, 2.0f*Time.deltaTime);
 		
 		if (float.IsNaN(actualRot)) {
-			actualRot = 00f; // Quick reset.
+			actualRot = 0f; // Quick reset.
 		}
 		
 		myTransform.rotation = Quaternion.Euler(0.0f, 0.0f, actualRot);

@@ -16,7 +16,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public FsmFloat alpha;
 
-        private UISprite _label;
+        private UISprite _sprite;
 
 
         public override void Reset()
@@ -38,8 +38,8 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            _label = go.GetComponent<UISprite>();
-            if (_label == null)
+            _sprite = go.GetComponent<UISprite>();
+            if (_sprite == null)
             {
                 LogWarning("no UILabel");
                 Finish();
@@ -62,7 +62,7 @@ namespace HutongGames.PlayMaker.Actions
 		void SetAlpha()
 		{
 			// Reads the value again each time, so changes to the FSM variable are picked up.
-			_label.alpha = alpha.Value;
+			_sprite.alpha = alpha.Value;
         }
     }
 }

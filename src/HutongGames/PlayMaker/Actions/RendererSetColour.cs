@@ -16,7 +16,7 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public FsmFloat alpha;
 
-        private UISprite _label;
+        private UISprite _sprite;
 
 
 
@@ -40,8 +40,8 @@ namespace HutongGames.PlayMaker.Actions
                 return;
             }
 
-            _label = go.GetComponent<UISprite>();
-            if (_label == null)
+            _sprite = go.GetComponent<UISprite>();
+            if (_sprite == null)
             {
                 LogWarning("no UILabel");
                 Finish();
@@ -64,7 +64,7 @@ namespace HutongGames.PlayMaker.Actions
 		void SetAlpha()
 		{
 			// Alpha is taken from the FSM variable, which must have been assigned.
-			_label.alpha = alpha.Value;
+			_sprite.alpha = alpha.Value;
         }
     }
 }
