@@ -86,8 +86,7 @@ public static class Colours {
 				    break;
 			}
 		}
-		Color rgb = new Color((float)r, (float)g, (float)b);
-		return rgb;
+		return new Color((float)r, (float)g, (float)b);
 	}
 
 	/// <summary>
@@ -140,8 +139,7 @@ public static class Colours {
 	
 	public static string ColourToHex(Color32 colour)
 	{
-		string hexstr = colour.r.ToString("X2") + colour.g.ToString("X2") + colour.b.ToString("X2");
-		return hexstr;
+		return colour.r.ToString("X2") + colour.g.ToString("X2") + colour.b.ToString("X2");
 	}
 	
 	public static string ColourToHex(Color colour)
@@ -151,8 +149,6 @@ public static class Colours {
 		byte g = (byte)(colour.g * 255);
 		byte b = (byte)(colour.b * 255);
 		
-		string hexstr = r.ToString("X2") + g.ToString("X2") + b.ToString("X2");
-		
-		return hexstr;
+		return r.ToString("X2") + g.ToString("X2") + b.ToString("X2");
 	}
 }

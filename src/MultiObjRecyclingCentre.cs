@@ -42,7 +42,7 @@ public class MultiObjRecyclingCentre : RecyclingCentre {
         for (int i = 0; i < number; i++) {
             // Spreads picks evenly across the shuffled list, e.g. number 4 over 8 entries takes
             // indices 0, 2, 4, 6. An empty weighted list throws here.
-            int index = (int)((float)i / (float)number * prefabWeightedList.Count);
+            int index = (int)((float)i / number * prefabWeightedList.Count);
             AllocateSingleUnit(prefabWeightedList[index]);
         }
     }

@@ -24,7 +24,7 @@ public class RecordsLibrary
     static public bool GlobalValueOfBool(string record)
     {
         // Only exactly 1 counts as true; 2 or -1 read as false.
-        return globalRecord.LookUp(record) == 1 ? true : false;
+        return globalRecord.LookUp(record) == 1;
     }
 
     /// <summary>
@@ -62,7 +62,7 @@ public class RecordsLibrary
 
     public bool ValueOfBool(string record)
     {
-        return LookUp(record) == 1 ? true : false;
+        return LookUp(record) == 1;
     }
 
     public bool Contains(string record)
@@ -130,8 +130,7 @@ public class RecordsLibrary
             {
                 try
                 {
-                    var libThatsIt = _childLibs[thisLibName].LookUpLib(restRead, out recordByItself, create);
-                    return libThatsIt;
+                    return _childLibs[thisLibName].LookUpLib(restRead, out recordByItself, create);
                 }
                 catch (RecordNotFoundException rnfe)
                 {
@@ -145,8 +144,7 @@ public class RecordsLibrary
                 if (!create)
                     throw new RecordNotFoundException(thisLibName + " not found");
                 _childLibs.Add(thisLibName, new RecordsLibrary());
-                var libThatsIt = _childLibs[thisLibName].LookUpLib(restRead, out recordByItself);
-                return libThatsIt;
+                return _childLibs[thisLibName].LookUpLib(restRead, out recordByItself);
             }
         }
         else

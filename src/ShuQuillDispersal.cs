@@ -56,7 +56,6 @@ public class ShuQuillDispersal : MeshMaker
 
         MeshMaker[] quills = new MeshMaker[numQuills];
 
-        GameObject[] tempGOs = new GameObject[numQuills];
         Quaternion[] quillPositions = new Quaternion[numQuills];
 
         // Spreads the spin angles over 0..360 for the quills, in roughly even steps.
@@ -87,7 +86,7 @@ public class ShuQuillDispersal : MeshMaker
             }
 
                 total += outAngles[i];
-            avr = total / (float)(i + 1);
+            avr = total / (i + 1);
         }
 
         for (int i = 0; i < numQuills; i++)

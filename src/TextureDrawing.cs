@@ -3,11 +3,7 @@ using UnityEngine;
 public static class TextureDrawing {
 
 	public static void Clear(Texture2D theTexture) {
-		int textureWidth = theTexture.width;
-		int textureHeight = theTexture.height;
-		int x = 0;
-		int y = 0;
-		Clear(theTexture, x, y, textureWidth, textureHeight);
+		Clear(theTexture, 0, 0, theTexture.width, theTexture.height);
 	}
 
 	/// <summary>

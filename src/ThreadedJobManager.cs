@@ -54,7 +54,7 @@ public class ThreadedJobManager : MonoBehaviour
         lock (syncRoot) {
             ThreadedJob theJob = null;
             if (jobList.Count > 0) {
-                theJob = (ThreadedJob)jobList[0];
+                theJob = jobList[0];
                 jobList.RemoveAt(0);
             }
             

@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class TimedAutoRecycle : StartUpShutDownBehaviour {
     public float lifeTime = 10f;
-    private RecycleableItem _recycleableItem;
     private float _timeLeft;
 
     public override void OnStartUp(RecycleableItem ri, int seed) {

@@ -96,7 +96,7 @@ public class WebCamera : MonoBehaviour {
 	/// </summary>
 	void SetScale()
 	{
-		float screenProportion = (float)Screen.width / (float)Screen.height;
+		float screenProportion = (float)Screen.width / Screen.height;
 		if (screenProportion < proportion)
 		{
 			// The top-centre of the view at this depth, in local space, gives the half-height to
@@ -226,7 +226,7 @@ public class WebCamera : MonoBehaviour {
 					", filter: " + theCameraTexture.filterMode +
 					", ansio: " + theCameraTexture.anisoLevel + ")");
 				// Width over height, so 1280x720 gives about 1.78.
-				proportion = (float)theCameraTexture.width / (float)theCameraTexture.height;
+				proportion = (float)theCameraTexture.width / theCameraTexture.height;
 				
 				state = DeviceCameraState.CameraStarted;
 			}
