@@ -96,7 +96,7 @@ public class PlantDefaultMaker : MonoBehaviour
     public float sizeFlower = 1f;
 
     public int blossomsPerFlower = 1;
-    [Range(1, 7)]
+    [Range(1, PlantBudFlower.MAX_FLOWERS_PER_PLANT)]
     public int maxFlowers = 5;
 
     //MiniGame Stuff

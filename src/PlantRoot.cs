@@ -88,7 +88,7 @@ public class PlantRoot : PlantBudBase
     void ActivateFlowers()
     {
         // At most seven flowers, and no more than there are stems, one per stem at its tip.
-        int noOfFlowersToActivate = Mathf.Min(ThePlantProperties.maxFlowers, Mathf.Min(AllStemsFlattened.Count, 7));
+        int noOfFlowersToActivate = Mathf.Min(ThePlantProperties.maxFlowers, Mathf.Min(AllStemsFlattened.Count, PlantBudFlower.MAX_FLOWERS_PER_PLANT));
         ActiveFlowers = new List<PlantBudFlower>();
 
         for (int i = 0; i < noOfFlowersToActivate; i++)

@@ -81,7 +81,7 @@ public class Rings : MeshMaker
 
         for (int i = 0; i < vertCount; i++)
         {
-            MyColours[i] = new Color(1F, 1F, 1F, 1F);
+            MyColours[i] = Color.white;
         }
 
         for (int i = 0; i < includedSegments; i++)

@@ -14,7 +14,7 @@ public static class TextureDrawing {
 		int arraySize = w*h;
 		Color[] clear = new Color[arraySize];
 		for (int i=0; i<arraySize; i++) {
-			clear[i] = new Color(0.0f,0.0f,0.0f,0.0f);
+			clear[i] = Color.clear;
 		}
 		theTexture.SetPixels(x, y, w, h, clear);
 	}
