@@ -21,15 +21,15 @@ public class FreezeUntilForceApplied : MonoBehaviour {
 	}
 
 	public virtual void DealWithCollision(Collision c) {
-		Vector3 interestingVelocityMagnitude = Vector3.zero;
+		Vector3 interestingVelocity = Vector3.zero;
 
 		if (useOnlyOneAxisOfForce) {
 			// Relative collision speed, not force, is compared to the threshold.
-			interestingVelocityMagnitude = Vector3.Project(c.relativeVelocity, axisOfForce);
+			interestingVelocity = Vector3.Project(c.relativeVelocity, axisOfForce);
 		} else {
-			interestingVelocityMagnitude = c.relativeVelocity;	
+			interestingVelocity = c.relativeVelocity;	
 		}
-		if (interestingVelocityMagnitude.magnitude > requiredForceMagnitude) {
+		if (interestingVelocity.magnitude > requiredForceMagnitude) {
 			Unfreeze();
 		}
 	}

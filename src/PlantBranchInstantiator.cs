@@ -130,7 +130,7 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
 		}
 		
 		
-		List<MeshMaker> meshMsToMerge = new List<MeshMaker>();
+		List<MeshMaker> meshMakersToMerge = new List<MeshMaker>();
 		for (int i = 0; i < branchCount;i++)
 		{
 			branchGOs[i] = new GameObject("Branch Instance " + i.ToString("00"));
@@ -141,10 +141,10 @@ public class PlantBranchInstantiator : StartUpShutDownBehaviour
 			
 			branchTracings[i] = new BranchTracing(MyRoot.AllStemsFlattened[i]);
 			
-			meshMsToMerge.Add(branchTracings[i]);
+			meshMakersToMerge.Add(branchTracings[i]);
 		}
 		
-		mergedMeshProducer = new Merge(meshMsToMerge);
+		mergedMeshProducer = new Merge(meshMakersToMerge);
 		solidColourItter = new ColourItSolid(mergedMeshProducer, MyRoot.ThePlantProperties.colourStemThick);
 		meshTwister = new TwistEncoded(solidColourItter,MyRoot.ThePlantProperties.twistAmount);
 		

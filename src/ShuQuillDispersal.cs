@@ -59,47 +59,47 @@ public class ShuQuillDispersal : MeshMaker
         Quaternion[] quillPositions = new Quaternion[numQuills];
 
         // Spreads the spin angles over 0..360 for the quills, in roughly even steps.
-        float[] outVals = MathHelpers.SemiRegularDistribution(0f, 360f, numQuills, 0.4F);
+        float[] spinAngles = MathHelpers.SemiRegularDistribution(0f, 360f, numQuills, 0.4F);
 
 
-        float [] outAngles = new float[numQuills];
+        float [] tiltAngles = new float[numQuills];
 
         float total = 0;
-        float avr = bandPeak;
+        float average = bandPeak;
 
         // Steers the running average of the tilts toward bandPeak: when it is below, the next pick
         // comes from the upper part, and when above, from the lower part.
         for (int i = 0; i < numQuills; i++)
         {
-            if (avr == bandPeak)
+            if (average == bandPeak)
             {
-                outAngles[i] = Random.Range(bandAngleEnd, bandAngleStart);
+                tiltAngles[i] = Random.Range(bandAngleEnd, bandAngleStart);
             }
-            else if (avr < bandPeak)
+            else if (average < bandPeak)
             {
 
-                outAngles[i] = Random.Range(bandPeak, bandAngleStart);
+                tiltAngles[i] = Random.Range(bandPeak, bandAngleStart);
             }
             else
             {
-                outAngles[i] = Random.Range(bandAngleEnd, bandPeak);
+                tiltAngles[i] = Random.Range(bandAngleEnd, bandPeak);
             }
 
-                total += outAngles[i];
-            avr = total / (i + 1);
+                total += tiltAngles[i];
+            average = total / (i + 1);
         }
 
         for (int i = 0; i < numQuills; i++)
         {
 
-            quillPositions[i] = Quaternion.Euler(0, 0, outVals[i]) * Quaternion.Euler(outAngles[i],0,0);
+            quillPositions[i] = Quaternion.Euler(0, 0, spinAngles[i]) * Quaternion.Euler(tiltAngles[i],0,0);
 
 
             RotateMesh rotatedQuill = new RotateMesh(quillPositions[i], quillSource);
-            OverrideNormals normalsOverriden = new OverrideNormals(quillPositions[i] * Vector3.up, rotatedQuill);
+            OverrideNormals normalsOverridden = new OverrideNormals(quillPositions[i] * Vector3.up, rotatedQuill);
             // Size is 80% set by tilt, so quills nearer bandAngleStart are closer to scaleMax,
             // plus 20% random.
-            ScaleMesh scaled = new ScaleMesh(0.2F*Random.Range(scaleMin, scaleMax) + 0.8F*Mathf.Lerp(scaleMin, scaleMax, Mathf.InverseLerp(bandAngleEnd, bandAngleStart, outAngles[i])), normalsOverriden);
+            ScaleMesh scaled = new ScaleMesh(0.2F*Random.Range(scaleMin, scaleMax) + 0.8F*Mathf.Lerp(scaleMin, scaleMax, Mathf.InverseLerp(bandAngleEnd, bandAngleStart, tiltAngles[i])), normalsOverridden);
             // colourChoices must not be empty, or the indexing fails.
             ColourItSolid coloured = new ColourItSolid(scaled, colourChoices[Random.Range(0, colourChoices.Length)]);
             TwistEncoded twisted = new TwistEncoded(coloured, twist);
